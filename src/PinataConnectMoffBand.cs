@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class PinataConnectMoffBand : PinataBaseStage {
+
+	// Use this for initialization
+	void Start () {
+		Initialize ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		base.Process ();
+		switch (this.Status) {
+		case PinataStoryManager.StageStatus.Processing:
+			this.Process();
+			break;
+		}
+	}
+	
+	public override void Reset(){
+	}
+	
+	public override PinataBaseStage ProcessStart(PinataStoryManager.StoryStage currentStage){
+		// A reconnect already in progress, started from the dialog, is not started a second time.
+		if (CommonManager.GetUsingMoff () && !StoryManager.reConnectState) {
+			StoryManager.pinataManager.MoffConnect ();
+		}
+
+		// The stage stays Processing, polled each frame, until the band reports a connection or
+		// the band is not in use.
+		Status = PinataStoryManager.StageStatus.Processing;
+
+		return this;
+	}
+	
+	protected override void Process(){
+		if (CommonManager.GetUsingMoff()) {
+						if (StoryManager.pinataManager.connectState) {
+								NextStage ();
+						}
+				} else {
+						NextStage ();
+				}
+	}
+
+
+	/// <summary>
+	/// Marks this stage Completed before switching, because the next stage only accepts the change
+	/// when the current one is Completed.
+	/// </summary>
+	private void NextStage(){
+		StoryManager.viewAnimator.SetInteger ("viewState", 1);
+		StoryManager.viewAnimator.SetTrigger ("trigger");
+		
+		Status = PinataStoryManager.StageStatus.Completed;
+		StoryManager.Stage = PinataStoryManager.StoryStage.Select;
+	}
+
+
+	public void ReConnectButtonClick(){
+		// Clearing the flag lets a later ProcessStart start its own connect attempt.
+		StoryManager.reConnectState = false;
+		StoryManager.pinataManager.notConnectDialogView.SetActive (false);
+		StoryManager.pinataManager.MoffConnect ();
+	}
+}
