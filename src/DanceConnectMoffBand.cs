@@ -40,7 +40,7 @@ public class DanceConnectMoffBand : DanceBaseStage
 	public override DanceBaseStage ProcessStart(DanceStoryManager.StoryStage currentStage) {
 		// Starts a connection only when the band is used and no reconnect is pending, so a dialog
 		// reconnect does not start a second one.
-		if(CommonManager.GetUsingMoff () && !StoryManager.reConnectState)
+		if(CommonManager.GetUsingRenvevex () && !StoryManager.reConnectState)
 		{
 			StoryManager.danceManager.MoffConnect ();
 		}
@@ -54,7 +54,7 @@ public class DanceConnectMoffBand : DanceBaseStage
 	protected override void Process()
 	{
 		// Checked every frame while Processing. Without the band, the stage moves on at once.
-		if(CommonManager.GetUsingMoff ())
+		if(CommonManager.GetUsingRenvevex ())
 		{
 			//つながっていたら次のステージへ
 			if (StoryManager.danceManager.connectState)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using MoffPlugin;
+using static MoffPlugin;
 using pumpkin.swf;
 
 /// <summary>
@@ -488,7 +488,7 @@ public class DanceFollowAlong : DanceBaseStage
 		switch (follw) {
 		case Follow.UP:
 			//モフライブラリを使ってるかどうか
-			if (CommonManager.GetUsingMoff ()) {
+			if (CommonManager.GetUsingRenvevex ()) {
 				vocalAudioSource.PlayOneShot (letsGoUpAudioClip);
 			} else {
 				vocalAudioSource.PlayOneShot (swipUpAudioClip);
@@ -496,7 +496,7 @@ public class DanceFollowAlong : DanceBaseStage
 			image.sprite = arrowUpSprite;
 			break;
 		case Follow.DOWN:
-			if (CommonManager.GetUsingMoff ()) {
+			if (CommonManager.GetUsingRenvevex ()) {
 				vocalAudioSource.PlayOneShot (letsGoDownAudioClip);
 			} else {
 				vocalAudioSource.PlayOneShot (swipDownAudioClip);
@@ -504,7 +504,7 @@ public class DanceFollowAlong : DanceBaseStage
 			image.sprite = arrowDownSprite;
 			break;
 		case Follow.RIGHT:
-			if (CommonManager.GetUsingMoff ()) {
+			if (CommonManager.GetUsingRenvevex ()) {
 				vocalAudioSource.PlayOneShot (letsGoRightAudioClip);
 			} else {
 				vocalAudioSource.PlayOneShot (swipRightAudioClip);
@@ -512,7 +512,7 @@ public class DanceFollowAlong : DanceBaseStage
 			image.sprite = arrowRightSprite;
 			break;
 		case Follow.LEFT:
-			if (CommonManager.GetUsingMoff ()) {
+			if (CommonManager.GetUsingRenvevex ()) {
 				vocalAudioSource.PlayOneShot (letsGoLeftAudioClip);
 			} else {
 				vocalAudioSource.PlayOneShot (swipLeftAudioClip);
@@ -530,7 +530,7 @@ public class DanceFollowAlong : DanceBaseStage
 
 		// Only scores while followCheckState is set. It is cleared on a hit, so a held pose counts
 		// once per bar.
-		if (CommonManager.GetUsingMoff () && followCheckState)
+		if (CommonManager.GetUsingRenvevex () && followCheckState)
 		{
 			if (follow == CheckInstruction ())
 			{
@@ -674,7 +674,7 @@ public class DanceFollowAlong : DanceBaseStage
 		}
 
 		//モフ使ってるかどうか
-		if (CommonManager.GetUsingMoff()) {
+		if (CommonManager.GetUsingRenvevex()) {
 			FollowCheck();
 		}
 		else {
@@ -682,7 +682,7 @@ public class DanceFollowAlong : DanceBaseStage
 		}
 
 		//完成画面の状態が発動してシェイクしたらタップイベント
-		if (CommonManager.GetUsingMoff () && completionViewState && StoryManager.danceManager.shakeStateFollow) {
+		if (CommonManager.GetUsingRenvevex () && completionViewState && StoryManager.danceManager.shakeStateFollow) {
 			StoryManager.danceManager.shakeStateFollow = false;
 			CompletionViewTapFieldClick ();
 		}

@@ -175,7 +175,7 @@ public class DanceFreeze : DanceBaseStage
 			return;
 		}
 
-		if (CommonManager.GetUsingMoff ())
+		if (CommonManager.GetUsingRenvevex ())
 		{
 			// While dancing, shakeState stays true until 1 s passes with no shake. A brief pause
 			// between shakes does not read as standing still.
@@ -330,7 +330,7 @@ public class DanceFreeze : DanceBaseStage
 		hiphopButtonImage.sprite = selectHiphopButtonSprite;
 
 
-		if (CommonManager.GetUsingMoff ()) 
+		if (CommonManager.GetUsingRenvevex ()) 
 		{
 			// The stored enumerator lets StopCoroutines stop this loop later.
 			shakeCheck = CheckShake ();
@@ -702,7 +702,7 @@ public class DanceFreeze : DanceBaseStage
 		delayCheckState = true;
 
 		// Without the band, shakeState is cleared every 2 s, except during a ShakeWait.
-		if(!CommonManager.GetUsingMoff())
+		if(!CommonManager.GetUsingRenvevex())
 		{
 			resetShakeCheckState = ResetShakeCheckState ();
 			
@@ -760,7 +760,7 @@ public class DanceFreeze : DanceBaseStage
 
 		bgmAudioSource.Play ();
 		
-		if (CommonManager.GetUsingMoff ()) 
+		if (CommonManager.GetUsingRenvevex ()) 
 		{
 			effectAudioSource.PlayOneShot(letsDanceAudioClip);
 		}

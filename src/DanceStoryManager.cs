@@ -85,7 +85,7 @@ public class DanceStoryManager : MonoBehaviour
 	// ステージの接続状態を常に取る
 	void Update ()
 	{
-		if(CommonManager.GetUsingMoff())
+		if(CommonManager.GetUsingRenvevex())
 		{
 			// When the band is in use and the connection is lost outside the connect stage, every
 			// stage is reset and the connect dialog is shown.

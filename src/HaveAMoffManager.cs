@@ -28,15 +28,15 @@ public class HaveAMoffManager : MonoBehaviour
 	
 	public void AboutMoffButtonClick()
 	{
-		CommonManager.SetPreviousSceneName ("HaveAMoffBand");
+		CommonManager.SetPreviousSceneName ("HaveARenvevexBand");
 		
-		SingletonMonoBehaviour<FadeManager> .Instance.LoadLevel ("AboutMoff", 0.5f);
+		SingletonMonoBehaviour<FadeManager> .Instance.LoadLevel ("AboutRenvevex", 0.5f);
 	}
 	
 	public void UsingMoffButtonClick()
 	{
 		// The band flag is saved before loading, so the next scene reads it as in use.
-		CommonManager.SetUsingMoff (true);
+		CommonManager.SetUsingRenvevex (true);
 		
 		List<PlayerData> playerDataList = FileController.Load ("PlayerData");
 		

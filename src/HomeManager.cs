@@ -90,6 +90,6 @@ public class HomeManager : MonoBehaviour
 	{
 		CommonManager.SetPreviousSceneName ("Home");
 		
-		SingletonMonoBehaviour<FadeManager> .Instance.LoadLevel ("AboutMoff", 0.5f);
+		SingletonMonoBehaviour<FadeManager> .Instance.LoadLevel ("AboutRenvevex", 0.5f);
 	}
 }

@@ -37,7 +37,7 @@ public class NumbersConnectMoffBand : NumbersBaseStage
 
         // Skips the automatic connect while the reconnect state is set; connecting is then left to
         // the reconnect button.
-        if (CommonManager.GetUsingMoff() && !StoryManager.reConnectState)
+        if (CommonManager.GetUsingRenvevex() && !StoryManager.reConnectState)
         {
             StoryManager.numbersManager.MoffConnect();
         }
@@ -47,7 +47,7 @@ public class NumbersConnectMoffBand : NumbersBaseStage
 
     protected override void Process()
     {
-        if (CommonManager.GetUsingMoff())
+        if (CommonManager.GetUsingRenvevex())
         {
             if (StoryManager.numbersManager.connectState)
             {

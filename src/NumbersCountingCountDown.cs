@@ -102,7 +102,7 @@ public class NumbersCountingCountDown : NumbersBaseStage
   {
   	// The shake flag is cleared here so a single shake is consumed once, and the half-second wait
   	// blocks any further shake until it ends.
-  	if(CommonManager.GetUsingMoff() && StoryManager.numbersManager.shakeState && !shakeWaitState)
+  	if(CommonManager.GetUsingRenvevex() && StoryManager.numbersManager.shakeState && !shakeWaitState)
   	{
   		StoryManager.numbersManager.shakeState = false;
   		shakeWaitState = true;
@@ -140,7 +140,7 @@ public class NumbersCountingCountDown : NumbersBaseStage
   {
   	// While the motion band is in use, screen taps are ignored so each count comes from only one
   	// input source.
-  	if(!CommonManager.GetUsingMoff()) Counting();
+  	if(!CommonManager.GetUsingRenvevex()) Counting();
   }
 
   /// <summary>

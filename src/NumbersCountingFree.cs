@@ -119,7 +119,7 @@ public class NumbersCountingFree : NumbersBaseStage
 	/// </summary>
   protected override void Process()
   {
-  	if(CommonManager.GetUsingMoff())
+  	if(CommonManager.GetUsingRenvevex())
   	{
   		if(StoryManager.numbersManager.shakeState && !shakeWaitState)
 	  	{
@@ -162,7 +162,7 @@ public class NumbersCountingFree : NumbersBaseStage
   /// </summary>
   public void TouchButtonClick()
   {
-  	if(!CommonManager.GetUsingMoff())
+  	if(!CommonManager.GetUsingRenvevex())
   	{
   		Counting();
   		numberTextMesh.text = countIndex.ToString();

@@ -92,7 +92,7 @@ public class NumbersCountingNumber : NumbersBaseStage
 	/// </summary>
   protected override void Process()
   {
-  	if(CommonManager.GetUsingMoff())
+  	if(CommonManager.GetUsingRenvevex())
   	{
 		if(StoryManager.numbersManager.shakeState && !shakeWaitState)
 	  	{
@@ -132,7 +132,7 @@ public class NumbersCountingNumber : NumbersBaseStage
   /// </summary>
   public void TouchButtonClick()
   {
-  	if(!CommonManager.GetUsingMoff())
+  	if(!CommonManager.GetUsingRenvevex())
   	{
   		Counting();
   		numberText.text = countIndex.ToString();

@@ -23,7 +23,7 @@ public class PinataConnectMoffBand : PinataBaseStage {
 	
 	public override PinataBaseStage ProcessStart(PinataStoryManager.StoryStage currentStage){
 		// A reconnect already in progress, started from the dialog, is not started a second time.
-		if (CommonManager.GetUsingMoff () && !StoryManager.reConnectState) {
+		if (CommonManager.GetUsingRenvevex () && !StoryManager.reConnectState) {
 			StoryManager.pinataManager.MoffConnect ();
 		}
 
@@ -35,7 +35,7 @@ public class PinataConnectMoffBand : PinataBaseStage {
 	}
 	
 	protected override void Process(){
-		if (CommonManager.GetUsingMoff()) {
+		if (CommonManager.GetUsingRenvevex()) {
 						if (StoryManager.pinataManager.connectState) {
 								NextStage ();
 						}

@@ -103,7 +103,7 @@ public class PinataFreeV2 : PinataBaseStage {
 	}
 	
 	protected override void Process(){
-				if (!CommonManager.GetUsingMoff ()) {
+				if (!CommonManager.GetUsingRenvevex ()) {
 						DetectingTap ();
 				} else {
 						// The shake flag is consumed and then ignored for 0.5 s, so one swing

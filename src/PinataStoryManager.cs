@@ -71,7 +71,7 @@ public class PinataStoryManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (CommonManager.GetUsingMoff()) {
+		if (CommonManager.GetUsingRenvevex()) {
 						// Losing the band outside the connect stage sends play back to the connect
 						// stage and shows the failure dialog.
 						if (this.Stage != PinataStoryManager.StoryStage.ConnectMoffBand && !pinataManager.connectState) {

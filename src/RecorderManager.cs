@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class RecorderManager : MonoBehaviour
 {
-	public RenvevexPlugin renvevexPlugin;
+	public MoffPlugin renvevexPlugin;
 
 	public GoogleAnalyticsV3 ga;
 	
@@ -63,11 +63,11 @@ public class RecorderManager : MonoBehaviour
 	{
 		// Subscribed in Start but removed in OnDisable, so disabling and enabling again does not
 		// subscribe again.
-		renvevexPlugin.RenvevexScanFinish += new System.Action<string>(ScanFinish);
-		renvevexPlugin.RenvevexConnectFinish += new System.Action<string>(ConnectFinish);
-		renvevexPlugin.RenvevexDisConnectFinish += new System.Action<string>(DisConnectFinish);
-		renvevexPlugin.RenvevexConnectTimeOut += new System.Action(ConnectTimeOut);
-		renvevexPlugin.RenvevexDetectMagnitude += new System.Action<string>(DetectMagnitude);
+		renvevexPlugin.MoffScanFinish += new System.Action<string>(ScanFinish);
+		renvevexPlugin.MoffConnectFinish += new System.Action<string>(ConnectFinish);
+		renvevexPlugin.MoffDisConnectFinish += new System.Action<string>(DisConnectFinish);
+		renvevexPlugin.MoffConnectTimeOut += new System.Action(ConnectTimeOut);
+		renvevexPlugin.MoffDetectMagnitude += new System.Action<string>(DetectMagnitude);
 
 		if (CommonManager.GetUsingRenvevex()) {
 			connectingState = true;
@@ -83,11 +83,11 @@ public class RecorderManager : MonoBehaviour
 
 	void OnDisable()
 	{
-		renvevexPlugin.RenvevexScanFinish -= new System.Action<string>(ScanFinish);
-		renvevexPlugin.RenvevexConnectFinish -= new System.Action<string>(ConnectFinish);
-		renvevexPlugin.RenvevexDisConnectFinish -= new System.Action<string>(DisConnectFinish);
-		renvevexPlugin.RenvevexConnectTimeOut -= new System.Action(ConnectTimeOut);
-		renvevexPlugin.RenvevexDetectMagnitude -= new System.Action<string>(DetectMagnitude);
+		renvevexPlugin.MoffScanFinish -= new System.Action<string>(ScanFinish);
+		renvevexPlugin.MoffConnectFinish -= new System.Action<string>(ConnectFinish);
+		renvevexPlugin.MoffDisConnectFinish -= new System.Action<string>(DisConnectFinish);
+		renvevexPlugin.MoffConnectTimeOut -= new System.Action(ConnectTimeOut);
+		renvevexPlugin.MoffDetectMagnitude -= new System.Action<string>(DetectMagnitude);
 	}
 
 	void Update()
@@ -118,7 +118,7 @@ public class RecorderManager : MonoBehaviour
 		// With no stored player UUID there is no band to connect to, so the dialog is shown at
 		// once.
 		if (!uuid.Equals(string.Empty)) {
-			renvevexPlugin.RenvevexConnectFunction(uuid, CommonManager.GetDominantHandforUUID(uuid));
+			renvevexPlugin.MoffConnectFunction(uuid, CommonManager.GetDominantHandforUUID(uuid));
 		} else {
 			notConnectDialogView.SetActive(true);
 		}
@@ -170,7 +170,7 @@ public class RecorderManager : MonoBehaviour
 		if (connectingState) {
 			
 			string uuid = CommonManager.GetPlayerUUID();
-			renvevexPlugin.RenvevexConnectFunction(uuid, CommonManager.GetDominantHandforUUID(uuid));
+			renvevexPlugin.MoffConnectFunction(uuid, CommonManager.GetDominantHandforUUID(uuid));
 		}
 		
 		if (connectState) {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class RegistrationManager : MonoBehaviour {
     // MOFFバンドのリード処理をしているプラグイン
-    public RenvevexPlugin renvevexPlugin;
+    public MoffPlugin renvevexPlugin;
 
     // 接続中のView
     public GameObject progresView;
@@ -33,22 +33,22 @@ public class RegistrationManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Every handler added here is removed in OnDisable, so the two lists must stay in step.
-        renvevexPlugin.RenvevexScanFinish += ScanFinish;
-        renvevexPlugin.RenvevexConnectFinish += ConnectFinish;
-        renvevexPlugin.RenvevexDisConnectFinish += DisConnectFinish;
-        renvevexPlugin.RenvevexConnectTimeOut += ConnectTimeOut;
+        renvevexPlugin.MoffScanFinish += ScanFinish;
+        renvevexPlugin.MoffConnectFinish += ConnectFinish;
+        renvevexPlugin.MoffDisConnectFinish += DisConnectFinish;
+        renvevexPlugin.MoffConnectTimeOut += ConnectTimeOut;
 
-        renvevexPlugin.RenvevexShake += shakeCheck;
+        renvevexPlugin.MoffShake += shakeCheck;
 	}
 
     void OnDisable()
     {
-        renvevexPlugin.RenvevexScanFinish -= ScanFinish;
-        renvevexPlugin.RenvevexConnectFinish -= ConnectFinish;
-        renvevexPlugin.RenvevexDisConnectFinish -= DisConnectFinish;
-        renvevexPlugin.RenvevexConnectTimeOut -= ConnectTimeOut;
+        renvevexPlugin.MoffScanFinish -= ScanFinish;
+        renvevexPlugin.MoffConnectFinish -= ConnectFinish;
+        renvevexPlugin.MoffDisConnectFinish -= DisConnectFinish;
+        renvevexPlugin.MoffConnectTimeOut -= ConnectTimeOut;
 
-        renvevexPlugin.RenvevexShake -= shakeCheck;
+        renvevexPlugin.MoffShake -= shakeCheck;
     }
 
 	// Update is called once per frame
@@ -100,7 +100,7 @@ public class RegistrationManager : MonoBehaviour {
         if (!v4s.Equals(string.Empty) && !v4s.Equals("[]")) {
             scanUUIDs = v4s;
             // Connects to the whole filtered list in one call.
-            renvevexPlugin.RenvevexConnectFunction(scanUUIDs, string.Empty);
+            renvevexPlugin.MoffConnectFunction(scanUUIDs, string.Empty);
         } else {
             progresView.SetActive(false);
             notConnectDialogView.SetActive(true);
@@ -133,7 +133,7 @@ public class RegistrationManager : MonoBehaviour {
     {
         // 接続中なら切断した時に再度接続を試みる
         if (connectingState) {
-            renvevexPlugin.RenvevexConnectFunction();
+            renvevexPlugin.MoffConnectFunction();
         }
         // 切断したらfalse
         if (connectState) {
@@ -162,7 +162,7 @@ public class RegistrationManager : MonoBehaviour {
     public void Scan()
     {
         progresView.SetActive(true);
-        renvevexPlugin.RenvevexScanFunction();
+        renvevexPlugin.MoffScanFunction();
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class RegistrationManager : MonoBehaviour {
     /// </summary>
     public void DisConnect()
     {
-        renvevexPlugin.RenvevexDisConnectFunction();
+        renvevexPlugin.MoffDisConnectFunction();
     }
 
     /// <summary>

@@ -17,6 +17,6 @@ public class SplashRenvevexManager : MonoBehaviour {
 
 	IEnumerator NextScene(){
 		yield return new WaitForSeconds (2);
-		FadeManager.Instance.LoadLevel("start",0.5f);
+		FadeManager.Instance.LoadLevel("Start",0.5f);
 	}
 }

@@ -36,6 +36,23 @@ namespace VELVATIX.Trampoline {
 	}
 
 	/// <summary>
+	/// Screen width over height, widest first; numbered from 0 in a row for ScreenSettings.
+	/// </summary>
+	public enum AspectRatio {
+		Two_One,
+		Sixteen_Nine,
+		Sixteen_Ten,
+		Three_Two,
+		Four_Three,
+		Square,
+		Three_Four,
+		Two_Three,
+		Ten_Sixteen,
+		Nine_Sixteen,
+		One_Two
+	}
+
+	/// <summary>
 	/// Only two device classes exist; orientation is tracked separately.
 	/// </summary>
 	public enum ScreenType {

@@ -13,6 +13,13 @@ namespace VELVATIX.Trampoline {
 		/// </summary>
 		private int drawDepth = -1000;
 		public int fadeDirection = -1;
+
+		/// <summary>
+		/// Values for fadeDirection: In covers the screen.
+		/// </summary>
+		public static class FadeDirection {
+			public const int In = 1;
+		}
 		public Texture2D fadeTexture;
 		public bool startClear = false;
 

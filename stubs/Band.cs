@@ -1,0 +1,131 @@
+// Stand-in for the wrist band and its Android library (a Bluetooth motion sensor). Bands in range
+// come from BAND_UUIDS; motion comes from the host's band commands. Answers go back by message to
+// the object named "MoffPlugin" on the next frame, in the raw layouts that MoffPlugin takes apart:
+// field 1 of each motion message is the sample's time in milliseconds.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class BandLibrary
+	{
+		static bool bluetoothOn = true;
+		static readonly HashSet<string> poweredOff = new HashSet<string>();
+		static readonly List<string> connected = new List<string>();
+
+		static IEnumerable<string> InRange
+		{
+			get
+			{
+				string list = Environment.GetEnvironmentVariable("BAND_UUIDS") ?? "";
+				return list.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && bluetoothOn && !poweredOff.Contains(s));
+			}
+		}
+
+		internal static void Reset()
+		{
+			bluetoothOn = true;
+			poweredOff.Clear();
+			connected.Clear();
+		}
+
+		static void Send(string method, string message)
+		{
+			Engine.Later(() =>
+			{
+				GameObject plugin = GameObject.Find("MoffPlugin");
+				if (plugin != null) plugin.SendMessage(method, message, SendMessageOptions.DontRequireReceiver);
+			});
+		}
+
+		static string Stamp(string uuid) { return uuid + "," + ((int)(Time.time * 1000)).ToString(CultureInfo.InvariantCulture); }
+		static string F(float v) { return v.ToString("0.###", CultureInfo.InvariantCulture); }
+
+		// ---- the library's Java methods ----
+
+		public object init(object[] args) { return null; }
+		public object start(object[] args) { return null; }
+		public object setMotionDetectors(object[] args) { return null; }
+		public object setInitialHeadingOffset(object[] args) { return null; }
+		public object isBluetoothPoweredOn(object[] args) { return bluetoothOn; }
+
+		public object scan(object[] args)
+		{
+			Send("deviceListCallBack", "[" + string.Join(", ", InRange) + "]");
+			return null;
+		}
+
+		public object startConnectDevices(object[] args) { return Connect((string)args[0]); }
+		public object tryToConnectMoff(object[] args) { return Connect((string)args[0]); }
+
+		static object Connect(string uuids)
+		{
+			foreach (string uuid in uuids.Split(',').Where(u => InRange.Contains(u)))
+			{
+				if (!connected.Contains(uuid)) connected.Add(uuid);
+				Send("onConnectedCallBack", uuid);
+			}
+			return null;
+		}
+
+		public object disconnect(object[] args)
+		{
+			foreach (string uuid in connected.ToList()) Drop(uuid);
+			return null;
+		}
+
+		static void Drop(string uuid)
+		{
+			connected.Remove(uuid);
+			Send("onDisconnectedCallBack", uuid);
+		}
+
+		// ---- the host's commands ----
+
+		public static void Bluetooth(bool on)
+		{
+			bluetoothOn = on;
+			if (!on) foreach (string uuid in connected.ToList()) Drop(uuid);
+		}
+
+		public static void Power(string uuid, bool on)
+		{
+			if (on) { poweredOff.Remove(uuid); return; }
+			poweredOff.Add(uuid);
+			if (connected.Contains(uuid)) Drop(uuid);
+		}
+
+		/// <summary>The connected band a command means: the one named, else the first.</summary>
+		public static string Connected(string uuid)
+		{
+			return uuid != null ? connected.FirstOrDefault(u => u == uuid) : connected.FirstOrDefault();
+		}
+
+		/// <summary>A hard swing: acceleration past 1.5 g, the magnitude event, and the band turning about its z axis.</summary>
+		public static void Swing(string uuid)
+		{
+			float g = 2.0f;
+			Send("onAccelCallBack", Stamp(uuid) + "," + F(g) + "," + F(0.5f) + "," + F(0.2f));
+			Send("onDetectMagnitudeCallBack", Stamp(uuid) + "," + F(g) + "," + F(0f));
+			for (int step = 0; step <= 3; step++)
+			{
+				Quaternion q = Quaternion.Euler(0, 0, step * 40f);
+				Send("onQuaternionCallBack", Stamp(uuid) + "," + F(q.x) + "," + F(q.y) + "," + F(q.z) + "," + F(q.w));
+			}
+		}
+
+		/// <summary>A sensor update whose last two fields are the arm's vertical and horizontal attitude.</summary>
+		public static void Pose(string uuid, string vertical, string horizontal)
+		{
+			string vector = "0 0 1";
+			Send("onSensorUpdateCallBack", Stamp(uuid) + ",0 0 0 1,0 0 -1,0 0 0,0 0 0,0 0 0," + vector + "," + vector + "," + vertical + "," + horizontal);
+		}
+
+		public static void Button(string uuid)
+		{
+			Send("onControlButtonPressedCallBack", Stamp(uuid) + ",1");
+		}
+	}
+}

@@ -1,0 +1,55 @@
+// Stand-in for the Flash-animation player for Unity (pumpkin.swf): a clip's frames 1..total advance
+// at its frame rate while it plays, and it loops or stops on its last frame as its data says.
+using UnityEngine;
+
+namespace pumpkin.swf
+{
+	public class MovieClip
+	{
+		internal int totalFrames;
+		internal float frameRate;
+		internal bool loop;
+		int currentFrame = 1;
+		float elapsed;
+		public bool isPlaying { get; private set; }
+
+		public MovieClip(int totalFrames, float frameRate, bool loop)
+		{
+			this.totalFrames = totalFrames;
+			this.frameRate = frameRate;
+			this.loop = loop;
+		}
+
+		int Clamp(int frame) { return frame < 1 ? 1 : frame > totalFrames ? totalFrames : frame; }
+		public int getCurrentFrame() { return currentFrame; }
+		public int getTotalFrames() { return totalFrames; }
+		public void stop() { isPlaying = false; }
+		public void play() { isPlaying = true; }
+		public void gotoAndStop(int frame) { currentFrame = Clamp(frame); elapsed = 0; isPlaying = false; }
+		public void gotoAndPlay(int frame) { currentFrame = Clamp(frame); elapsed = 0; isPlaying = true; }
+
+		internal void Advance(float seconds)
+		{
+			if (!isPlaying) return;
+			elapsed += seconds;
+			while (isPlaying && elapsed >= 1f / frameRate)
+			{
+				elapsed -= 1f / frameRate;
+				if (currentFrame < totalFrames) currentFrame++;
+				else if (loop) currentFrame = 1;
+				else isPlaying = false;
+			}
+		}
+	}
+}
+
+/// <summary>Plays its movieClip while its object is active.</summary>
+public class MovieClipBehaviour : MonoBehaviour
+{
+	public pumpkin.swf.MovieClip movieClip = new pumpkin.swf.MovieClip(1, 30f, true);
+
+	void Update()
+	{
+		movieClip.Advance(Time.deltaTime);
+	}
+}
