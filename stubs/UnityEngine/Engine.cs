@@ -31,6 +31,12 @@ namespace UnityEngine
 		/// <summary>Starts a fresh engine: empty scene, time zero, settings read again, then loads the scene.</summary>
 		public static void Boot(string firstScene)
 		{
+			// What the last run left is gone, as when the app quits.
+			foreach (GameObject go in AllObjects().ToList())
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			roots = new List<GameObject>();
 			coroutines = new List<Coroutine>();
 			doomed = new List<KeyValuePair<Object, float>>();
@@ -91,7 +97,7 @@ namespace UnityEngine
 		static void LoadScene(string level)
 		{
 			Application.loadedLevelName = level;
-			Print("[scene] " + level);
+			Print("[scene] " + level + " at " + Time.time.ToString("0.00") + " s");
 			loading = true;
 			try { Scenes[level](); }
 			finally { loading = false; }
