@@ -28,6 +28,7 @@ public static class Host
 			case "load":
 				Application.LoadLevel(w[1]);
 				Engine.Frame();
+				Engine.Frame();
 				break;
 			case "click":
 				Click(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
@@ -133,7 +134,7 @@ public static class Host
 					case Text t: parts.Add("text \"" + t.text + "\""); break;
 					case TextMesh t: parts.Add("text \"" + t.text + "\""); break;
 					case InputField f: parts.Add("input \"" + f.text + "\""); break;
-					case Image i: if (i.sprite != null) parts.Add("sprite " + i.sprite.name); break;
+					case Image i: parts.Add("image " + (i.sprite != null ? i.sprite.name + " " : "") + i.color); break;
 					case Renderer r: parts.Add("material " + r.sharedMaterial.color + (r.sharedMaterial.mainTexture != null ? " texture " + r.sharedMaterial.mainTexture.name : "")); break;
 					case Animator a: if (a.Parameters.Any()) parts.Add("animator " + string.Join(", ", a.Parameters.Select(p => p.Key + "=" + p.Value))); break;
 					case MovieClipBehaviour m: parts.Add("clip frame " + m.movieClip.getCurrentFrame() + "/" + m.movieClip.getTotalFrames() + (m.movieClip.isPlaying ? " playing" : "")); break;

@@ -17,6 +17,8 @@ public static partial class Scenes
 		{ "Home", Home },
 		{ "HaveARenvevexBand", HaveARenvevexBand },
 		{ "AboutRenvevex", AboutRenvevex },
+		{ "Registration", Registration },
+		{ "Settings", Settings },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----
@@ -33,16 +35,40 @@ public static partial class Scenes
 	static T Add<T>(GameObject go) where T : Component
 	{
 		T c = go.AddComponent<T>();
-		for (Type t = typeof(T); t != null && t.Assembly == typeof(CommonManager).Assembly; t = t.BaseType)
+		Serialized(c, typeof(T));
+		return c;
+	}
+
+	static void Serialized(object target, Type type)
+	{
+		for (Type t = type; t != null && t.Assembly == typeof(CommonManager).Assembly; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
-				if (f.GetValue(c) != null) continue;
-				if (f.FieldType == typeof(string)) f.SetValue(c, "");
-				else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-				else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-				else if (f.FieldType.IsSerializable && f.FieldType.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				Type ft = f.FieldType;
+				if (f.GetValue(target) == null)
+				{
+					if (ft == typeof(string)) f.SetValue(target, "");
+					else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (ft.IsClass && ft.GetCustomAttribute<SerializableAttribute>() != null && !typeof(UnityEngine.Object).IsAssignableFrom(ft)) f.SetValue(target, Activator.CreateInstance(ft));
+				}
+				if (ft.IsClass && ft != typeof(string) && ft.GetCustomAttribute<SerializableAttribute>() != null && f.GetValue(target) != null)
+					Serialized(f.GetValue(target), ft);
 			}
-		return c;
+	}
+
+	/// <summary>Sets a private serialized field, as the scene file does.</summary>
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	/// <summary>An object kept as an asset outside the scene, for Instantiate.</summary>
+	static GameObject Prefab(string name)
+	{
+		GameObject go = Obj(name);
+		Engine.MakeAsset(go);
+		return go;
 	}
 
 	static T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component
@@ -116,5 +142,69 @@ public static partial class Scenes
 	{
 		AboutRenvevexManager manager = Add<AboutRenvevexManager>("AboutRenvevexManager");
 		manager.ga = Analytics();
+	}
+
+	// ---- profiles ----
+
+	/// <summary>The "MoffPlugin" object that the band library answers.</summary>
+	static MoffPlugin Plugin()
+	{
+		return Add<MoffPlugin>("MoffPlugin");
+	}
+
+	static void Registration()
+	{
+		RegistrationManager manager = Add<RegistrationManager>("RegistrationManager");
+		manager.renvevexPlugin = Plugin();
+		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
+		manager.notConnectDialogView = Obj("NotConnectDialogView", null, false);
+
+		RegistrationStoryManager story = Add<RegistrationStoryManager>("RegistrationStoryManagerObject");
+		story.tag = "GameController";
+		story.registrationManager = manager;
+		story.viewAnimator = Add<Animator>("RegistrationView");
+		GameObject stages = Obj("RegistrationStoryManager", story.gameObject);
+		Add<RegistrationBlueToothOn>("BlueToothOn", stages).Stage = RegistrationStoryManager.StoryStage.BlueToothOn;
+		Add<RegistrationPowerOn>("PowerOn", stages).Stage = RegistrationStoryManager.StoryStage.PowerOn;
+		RegistrationFound found = Add<RegistrationFound>("Found", stages);
+		found.Stage = RegistrationStoryManager.StoryStage.Found;
+		found.renvevexCountText = Label("RenvevexCountText", found.gameObject);
+		Add<RegistrationSwing>("Swing", stages).Stage = RegistrationStoryManager.StoryStage.Swing;
+		RegistrationName name = Add<RegistrationName>("Name", stages);
+		name.Stage = RegistrationStoryManager.StoryStage.Name;
+		name.nameInputField = Add<InputField>("NameInputField", name.gameObject);
+		Add<RegistrationHand>("Hand", stages).Stage = RegistrationStoryManager.StoryStage.Hand;
+		Add<RegistrationBandColor>("BandColor", stages).Stage = RegistrationStoryManager.StoryStage.BandColor;
+		RegistrationConfirm confirm = Add<RegistrationConfirm>("Confirm", stages);
+		confirm.Stage = RegistrationStoryManager.StoryStage.Confirm;
+		confirm.nameText = Label("NameText", confirm.gameObject);
+		confirm.handText = Label("HandText", confirm.gameObject);
+	}
+
+	static void Settings()
+	{
+		SettingsManager manager = Add<SettingsManager>("SettingsManager");
+		manager.viewAnimator = Add<Animator>("SettingsView");
+		manager.nameInputField = Add<InputField>("NameInputField");
+		manager.buttonClickSE = Add<ButtonClickSE>("ButtonClickSE");
+		manager.buttonClickSE.gameObject.AddComponent<AudioSource>();
+		manager.buttonClickSE.selectAudioClip = Clip("select");
+		manager.buttonClickSE.backAudioClip = Clip("back");
+
+		PlayerScrollController scroll = Add<PlayerScrollController>("PlayerScrollContent");
+		scroll.settingsManager = manager;
+		manager.playerScrollController = scroll;
+		scroll.renvevexImages = new[] { Art("band_orange"), Art("band_pink"), Art("band_blue") };
+
+		GameObject player = Prefab("PlayerNode");
+		PlayerNode node = Add<PlayerNode>(player);
+		node.playerNameText = Label("PlayerName", player);
+		node.playerImage = Add<Image>("PlayerImage", player);
+		node.SelectImage = Add<Image>("SelectImage", player);
+		Set(scroll, "playerPrefab", player.AddComponent<RectTransform>());
+
+		GameObject add = Prefab("PlayerAddNode");
+		Add<PlayerAddNode>(add);
+		Set(scroll, "playerAddPrefab", add.AddComponent<RectTransform>());
 	}
 }

@@ -158,6 +158,12 @@ namespace UnityEngine
 			if (c is Behaviour) Activate(c.gameObject);
 		}
 
+		/// <summary>Takes an object out of the scene and keeps it as an asset (a prefab) for Instantiate.</summary>
+		public static void MakeAsset(GameObject go)
+		{
+			roots.Remove(go);
+		}
+
 		internal static void ScheduleDestroy(Object obj, float when) { doomed.Add(new KeyValuePair<Object, float>(obj, when)); }
 
 		static void DestroyNow(Object obj)

@@ -105,6 +105,19 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
+			if (c is Transform t)
+			{
+				// A RectTransform takes the place of the plain Transform, keeping its place in the tree.
+				Transform old = transform;
+				t.localPosition = old.localPosition;
+				t.localScale = old.localScale;
+				t.localRotation = old.localRotation;
+				t.parentT = old.parentT;
+				if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = t;
+				foreach (Transform child in old.children) { child.parentT = t; t.children.Add(child); }
+				components[0] = t;
+				return t;
+			}
 			components.Add(c);
 			Engine.Attached(c);
 			return c;
