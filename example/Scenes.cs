@@ -19,6 +19,7 @@ public static partial class Scenes
 		{ "AboutRenvevex", AboutRenvevex },
 		{ "Registration", Registration },
 		{ "Settings", Settings },
+		{ "Recorder", Recorder },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----
@@ -206,5 +207,56 @@ public static partial class Scenes
 		GameObject add = Prefab("PlayerAddNode");
 		Add<PlayerAddNode>(add);
 		Set(scroll, "playerAddPrefab", add.AddComponent<RectTransform>());
+	}
+
+	// ---- games ----
+
+	/// <summary>A view with its DescriptionManager, which speaks the description and hides.</summary>
+	static GameObject Description(string name, GameObject parent = null)
+	{
+		DescriptionManager description = Add<DescriptionManager>(name, parent);
+		description.gameObject.AddComponent<AudioSource>();
+		description.descriptionRenvevexAudioClip = Clip("description_band", 3f);
+		description.descriptionTouchAudioClip = Clip("description_touch", 3f);
+		return description.gameObject;
+	}
+
+	static GameObject NotConnectDialog()
+	{
+		return Obj("NotConnectDialogView", null, false);
+	}
+
+	static AudioSource Speaker(string name, AudioClip clip = null)
+	{
+		AudioSource source = Add<AudioSource>(name);
+		source.clip = clip;
+		return source;
+	}
+
+	/// <summary>A Flash animation of the given length that loops or stops on its last frame.</summary>
+	static MovieClipBehaviour Movie(string name, int frames, bool loop, GameObject parent = null, bool active = true)
+	{
+		MovieClipBehaviour movie = Add<MovieClipBehaviour>(name, parent, active);
+		movie.movieClip = new pumpkin.swf.MovieClip(frames, 24f, loop);
+		return movie;
+	}
+
+	static void Recorder()
+	{
+		RecorderManager manager = Add<RecorderManager>("RecorderManager");
+		manager.renvevexPlugin = Plugin();
+		manager.ga = Analytics();
+		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
+		manager.notConnectDialogView = NotConnectDialog();
+		manager.descriptionView = Description("DescriptionView");
+		manager.noRecordImage = Add<Image>("NoRecordImage").gameObject;
+		manager.playButton = Obj("PlayButton", null, false);
+		manager.msgText = Label("MsgText", null, false).gameObject;
+		manager.recordAnimation = Movie("RecordAnimation", 24, true, null, false).gameObject;
+		manager.recordAudioSource = Speaker("RecordAudioSource");
+		manager.effectAudioSource = Speaker("EffectAudioSource");
+		manager.vocalAudioSource = Speaker("VocalAudioSource", Clip("announcement", 2f));
+		manager.buttonUpAudioClip = Clip("button_up", 0.3f);
+		manager.buttonDownAudioClip = Clip("button_down", 0.3f);
 	}
 }

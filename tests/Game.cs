@@ -20,6 +20,10 @@ public class Game
 		Environment.SetEnvironmentVariable("GAME_SEED", "7");
 		Environment.SetEnvironmentVariable("BAND_UUIDS", bands);
 		Engine.Print = Output.Add;
+		// A new process starts with the game's static state fresh.
+		CommonManager.SetUsingRenvevex(false);
+		CommonManager.SetSettingViewTransitionState(false);
+		CommonManager.SetPreviousSceneName(null);
 		Host.Start();
 	}
 

@@ -155,12 +155,12 @@ namespace UnityEngine
 			this.url = url;
 			try
 			{
-				Uri uri = new Uri(url);
-				if (uri.IsFile)
+				if (url.StartsWith("file:"))
 				{
-					bytes = File.ReadAllBytes(uri.LocalPath);
+					bytes = File.ReadAllBytes("/" + Uri.UnescapeDataString(url.Substring(5).TrimStart('/')));
 					return;
 				}
+				Uri uri = new Uri(url);
 				// Every host goes to WWW_HOST, with the original host name as the first path segment.
 				string target = Environment.GetEnvironmentVariable("WWW_HOST");
 				string address = string.IsNullOrEmpty(target) ? url : "http://" + target + "/" + uri.Host + uri.PathAndQuery;
@@ -180,7 +180,7 @@ namespace UnityEngine
 			get
 			{
 				Texture2D t = new Texture2D(2, 2);
-				t.name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath);
+				t.name = Path.GetFileNameWithoutExtension(url.Split('?')[0]);
 				if (bytes != null) t.LoadImage(bytes);
 				return t;
 			}
