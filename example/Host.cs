@@ -127,15 +127,17 @@ public static class Host
 			int depth = 0;
 			for (Transform t = go.transform.parent; t != null; t = t.parent) depth++;
 			List<string> parts = new List<string> { go.name + " " + go.transform.position };
+			Quaternion q = go.transform.localRotation;
+			if (q.x != 0 || q.y != 0 || q.z != 0) parts.Add("rotation " + q);
 			foreach (Component c in go.GetComponents<Component>())
 			{
 				switch (c)
 				{
 					case Text t: parts.Add("text \"" + t.text + "\""); break;
-					case TextMesh t: parts.Add("text \"" + t.text + "\""); break;
+					case TextMesh t: parts.Add("text \"" + t.text.Replace("\n", "\\n") + "\""); break;
 					case InputField f: parts.Add("input \"" + f.text + "\""); break;
 					case Image i: parts.Add("image " + (i.sprite != null ? i.sprite.name + " " : "") + i.color); break;
-					case Renderer r: parts.Add("material " + r.sharedMaterial.color + (r.sharedMaterial.mainTexture != null ? " texture " + r.sharedMaterial.mainTexture.name : "")); break;
+					case Renderer r: parts.Add("material " + r.sharedMaterial.name + " " + r.sharedMaterial.color + (r.sharedMaterial.mainTexture != null ? " texture " + r.sharedMaterial.mainTexture.name : "")); break;
 					case Animator a: if (a.Parameters.Any()) parts.Add("animator " + string.Join(", ", a.Parameters.Select(p => p.Key + "=" + p.Value))); break;
 					case MovieClipBehaviour m: parts.Add("clip frame " + m.movieClip.getCurrentFrame() + "/" + m.movieClip.getTotalFrames() + (m.movieClip.isPlaying ? " playing" : "")); break;
 					case AudioSource s: if (s.isPlaying) parts.Add("playing " + s.clip.name); break;

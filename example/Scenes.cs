@@ -143,6 +143,78 @@ public static partial class Scenes
 	{
 		AboutRenvevexManager manager = Add<AboutRenvevexManager>("AboutRenvevexManager");
 		manager.ga = Analytics();
+		Camera camera = TouchInput();
+		GameObject eventSystem = Obj("EventSystem");
+		Link("WebsiteLink", manager.ga, "https://renvevex.example/", true, 640, 400);
+		Link("SupportLink", manager.ga, "https://renvevex.example/support", true, 640, 300);
+		Link("StoreLink", manager.ga, "https://store.renvevex.example/", false, 640, 200);
+		Gate(manager.ga, eventSystem);
+	}
+
+	/// <summary>The UI camera, whose world units are screen pixels, and the TouchInputHandler that casts touches through it.</summary>
+	static Camera TouchInput()
+	{
+		Camera camera = Add<Camera>("UICamera");
+		camera.tag = "MainCamera";
+		camera.orthographicSize = Screen.height / 2f;
+		camera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10);
+		Add<TouchInputHandler>("TouchInputHandler").uiCamera = camera;
+		return camera;
+	}
+
+	/// <summary>A box collider of the given size on the object at a screen point.</summary>
+	static T Touchable<T>(T component, float x, float y, float width, float height) where T : Component
+	{
+		component.transform.localPosition = new Vector3(x, y, 0);
+		BoxCollider box = component.gameObject.AddComponent<BoxCollider>();
+		box.size = new Vector3(width, height, 1);
+		return component;
+	}
+
+	static RenvevexURLButton Link(string name, GoogleAnalyticsV3 ga, string url, bool gate, float x, float y)
+	{
+		RenvevexURLButton link = Touchable(Add<RenvevexURLButton>(name), x, y, 300, 80);
+		link.ga = ga;
+		link.url = url;
+		link.requireParentsGate = gate;
+		Label(name + "Text", link.gameObject).text = url;
+		return link;
+	}
+
+	/// <summary>The game's parents gate, named "Parents Gate", with its three tokens and its buttons on the display.</summary>
+	static ParentsGate Gate(GoogleAnalyticsV3 ga, GameObject eventSystem)
+	{
+		ParentsGate gate = Touchable(Add<ParentsGate>("Parents Gate"), Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height);
+		gate.ga = ga;
+		gate.eventSystem = eventSystem;
+		gate.displayParent = Obj("ParentsGateDisplay");
+		gate.instructionText = Add<TextMesh>("InstructionText", gate.displayParent);
+		gate.instructionText.transform.localPosition = new Vector3(640, 560, 0);
+		gate.lockObject = Obj("Lock", gate.displayParent);
+		ParentGateLanguageButton language = Touchable(Add<ParentGateLanguageButton>("LanguageButton", gate.displayParent), 1100, 80, 200, 60);
+		language.parentsGate = gate;
+		language.ignoreParentGate = true;
+		gate.languageText = Add<TextMesh>("LanguageText", language.gameObject);
+		ParentGatePullButton pull = Touchable(Add<ParentGatePullButton>("PullButton", gate.displayParent), 1180, 480, 80, 80);
+		pull.parentsGate = gate;
+		pull.ignoreParentGate = true;
+		Material[] shapes = { new Material { name = "circle" }, new Material { name = "square" }, new Material { name = "triangle" } };
+		gate.leftToken = Token("LeftToken", gate, ParentsGateToken.TokenPosition.Left, shapes, 440);
+		gate.centerToken = Token("CenterToken", gate, ParentsGateToken.TokenPosition.Center, shapes, 640);
+		gate.rightToken = Token("RightToken", gate, ParentsGateToken.TokenPosition.Right, shapes, 840);
+		return gate;
+	}
+
+	static ParentsGateToken Token(string name, ParentsGate gate, ParentsGateToken.TokenPosition position, Material[] shapes, float x)
+	{
+		ParentsGateToken token = Touchable(Add<ParentsGateToken>(name), x, 300, 120, 120);
+		token.parentsGate = gate;
+		token.tokenPosition = position;
+		token.displayObject = Add<MeshRenderer>(name + "Shape", token.gameObject).gameObject;
+		token.circleMaterial = shapes[0];
+		token.squareMaterial = shapes[1];
+		token.triangleMaterial = shapes[2];
+		return token;
 	}
 
 	// ---- profiles ----
@@ -158,7 +230,8 @@ public static partial class Scenes
 		RegistrationManager manager = Add<RegistrationManager>("RegistrationManager");
 		manager.renvevexPlugin = Plugin();
 		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
-		manager.notConnectDialogView = Obj("NotConnectDialogView", null, false);
+		manager.notConnectDialogView = NotConnectDialog();
+		Label("BluetoothNotice", Add<AlertDialogView>("BluetoothAlertDialogView").gameObject).text = "Turn Bluetooth on to find your band";
 
 		RegistrationStoryManager story = Add<RegistrationStoryManager>("RegistrationStoryManagerObject");
 		story.tag = "GameController";
@@ -170,7 +243,10 @@ public static partial class Scenes
 		RegistrationFound found = Add<RegistrationFound>("Found", stages);
 		found.Stage = RegistrationStoryManager.StoryStage.Found;
 		found.renvevexCountText = Label("RenvevexCountText", found.gameObject);
-		Add<RegistrationSwing>("Swing", stages).Stage = RegistrationStoryManager.StoryStage.Swing;
+		RegistrationSwing swing = Add<RegistrationSwing>("Swing", stages);
+		swing.Stage = RegistrationStoryManager.StoryStage.Swing;
+		Add<Image>("SwingBandImage", swing.gameObject).gameObject.AddComponent<RectTransform>();
+		Add<ShakeAnimation>(swing.transform.Find("SwingBandImage").gameObject).animationState = true;
 		RegistrationName name = Add<RegistrationName>("Name", stages);
 		name.Stage = RegistrationStoryManager.StoryStage.Name;
 		name.nameInputField = Add<InputField>("NameInputField", name.gameObject);
@@ -221,9 +297,13 @@ public static partial class Scenes
 		return description.gameObject;
 	}
 
+	/// <summary>The not-connected dialog: its reconnect button counts presses in ConnectDialogManager.</summary>
 	static GameObject NotConnectDialog()
 	{
-		return Obj("NotConnectDialogView", null, false);
+		ConnectDialogManager dialog = Add<ConnectDialogManager>("NotConnectDialogView", null, false);
+		dialog.renvevexImage = Add<Image>("RenvevexImage", dialog.gameObject).gameObject;
+		dialog.renvevexImageWarning = Add<Image>("RenvevexImageWarning", dialog.gameObject, false).gameObject;
+		return dialog.gameObject;
 	}
 
 	static AudioSource Speaker(string name, AudioClip clip = null)
