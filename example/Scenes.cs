@@ -20,6 +20,7 @@ public static partial class Scenes
 		{ "Registration", Registration },
 		{ "Settings", Settings },
 		{ "Recorder", Recorder },
+		{ "Numbers", Numbers },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----
@@ -338,5 +339,91 @@ public static partial class Scenes
 		manager.vocalAudioSource = Speaker("VocalAudioSource", Clip("announcement", 2f));
 		manager.buttonUpAudioClip = Clip("button_up", 0.3f);
 		manager.buttonDownAudioClip = Clip("button_down", 0.3f);
+	}
+
+	static Sprite[] Arts(string name, int count)
+	{
+		return Enumerable.Range(1, count).Select(i => Art(name + i)).ToArray();
+	}
+
+	/// <summary>Splat animations kept as assets, which the animation managers copy into the scene.</summary>
+	static GameObject[] Splats(string name)
+	{
+		return Enumerable.Range(1, 2).Select(i =>
+		{
+			GameObject splat = Prefab(name + i);
+			Movie(name + i + "Clip", 12, false, splat);
+			return splat;
+		}).ToArray();
+	}
+
+	static void Numbers()
+	{
+		Resources.Register("Font/numbers_transparent", Arts("number_", 18 + 50));
+		NumbersManager manager = Add<NumbersManager>("NumbersManager");
+		manager.moffPlugin = Plugin();
+		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
+		manager.notConnectDialogView = NotConnectDialog();
+
+		NumbersStoryManager story = Add<NumbersStoryManager>("NumbersStoryManagerObject");
+		story.tag = "GameController";
+		story.numbersManager = manager;
+		story.viewAnimator = Add<Animator>("NumbersView");
+		story.vocalAudioClips = Clips("count_", 50, 0.6f);
+		Add<NumberSetImage>(Add<Image>("YourNumberImage").gameObject).yourNumber = true;
+		GameObject stages = Obj("NumbersStoryManager", story.gameObject);
+		Add<NumbersConnectMoffBand>("ConnectMoffBand", stages).Stage = NumbersStoryManager.StoryStage.ConnectMoffBand;
+		Add<NumbersSelect>("Select", stages).Stage = NumbersStoryManager.StoryStage.Select;
+
+		NumbersCountingCountDown countDown = Add<NumbersCountingCountDown>("CountingCountDown", stages);
+		countDown.Stage = NumbersStoryManager.StoryStage.CountingCountDown;
+		countDown.rocketRumble = Add<Animator>("RocketRumble", countDown.gameObject).gameObject;
+		RocketLiftOffScript liftOff = Add<RocketLiftOffScript>("RocketLiftOff", countDown.gameObject, false);
+		Animator liftOffClip = liftOff.gameObject.AddComponent<Animator>();
+		liftOffClip.events.Add(new Animator.ClipEvent { seconds = 1f, method = "FiringStateChange" });
+		liftOffClip.events.Add(new Animator.ClipEvent { seconds = 3f, method = "EndStateChange" });
+		countDown.rocketLiftOff = liftOff.gameObject;
+		countDown.vocalAudioSource = Speaker("CountDownVocal");
+		countDown.effectAudioSource = Speaker("CountDownEffect");
+		countDown.rocketRumbleLoopAudioSource = Speaker("RocketRumbleLoop", Clip("rocket_rumble", 30f));
+		countDown.rocketRumbleLoopAudioSource.loop = true;
+		countDown.rocketGoAudioClip = Clip("rocket_go", 2f);
+		countDown.numberText = Label("CountDownNumber", countDown.gameObject);
+
+		NumbersCountingFree free = Add<NumbersCountingFree>("CountingFree", stages);
+		free.Stage = NumbersStoryManager.StoryStage.CountingFree;
+		AudioSource splash = Speaker("SplatEffect");
+		PaintAnimationManager paint = Add<PaintAnimationManager>("PaintAnimations", free.gameObject);
+		paint.paintAnimations = Splats("Paint");
+		paint.paintSplashAudioClips = Clips("paint_splash_", 3, 0.5f);
+		MusicalNotesAnimationManager notes = Add<MusicalNotesAnimationManager>("MusicalNotesAnimations", free.gameObject);
+		notes.musicalNotesAnimations = Splats("MusicalNote");
+		notes.musicalNotesSplashAudioClips = Clips("note_splash_", 3, 0.5f);
+		SnowBallsAnimationManager snow = Add<SnowBallsAnimationManager>("SnowBallsAnimations", free.gameObject);
+		snow.snowBallsAnimations = Splats("SnowBall");
+		snow.snowBallsSplashAudioClips = Clips("snow_splash_", 3, 0.5f);
+		paint.effectAudioSource = notes.effectAudioSource = snow.effectAudioSource = splash;
+		paint.viewAnimator = notes.viewAnimator = snow.viewAnimator = story.viewAnimator;
+		free.paintAnimationManager = paint;
+		free.musicalNotesAnimationManager = notes;
+		free.snowBallsAnimationManager = snow;
+		free.descriptionView = Description("FreeDescriptionView", free.gameObject);
+		free.barImage = Add<Image>("BarImage", free.gameObject);
+		free.paintSprite = Art("bar_paint");
+		free.musicalNotesSprite = Art("bar_notes");
+		free.snowBallsSprite = Art("bar_snowballs");
+		free.vocalAudioSource = Speaker("FreeVocal");
+		free.numberText = Label("FreeNumber", free.gameObject);
+		free.numberTextMesh = Add<TextMesh>("FreeNumberMesh", free.gameObject);
+
+		NumbersCountingNumber number = Add<NumbersCountingNumber>("CountingNumber", stages);
+		number.Stage = NumbersStoryManager.StoryStage.CountingNumber;
+		number.balloonAnimation = Movie("Balloon", 100, false, number.gameObject).gameObject;
+		number.balloonAnimation.GetComponent<MovieClipBehaviour>().movieClip = new pumpkin.swf.MovieClip(100, 60f, false);
+		number.vocalAudioSource = Speaker("NumberVocal");
+		number.effectAudioSource = Speaker("NumberEffect");
+		number.balloonInflateSmallAudioClip = Clip("balloon_inflate", 0.5f);
+		number.balloonPopAudioClip = Clip("balloon_pop", 0.5f);
+		number.numberText = Label("NumberNumber", number.gameObject);
 	}
 }

@@ -32,7 +32,7 @@ namespace pumpkin.swf
 		{
 			if (!isPlaying) return;
 			elapsed += seconds;
-			while (isPlaying && elapsed >= 1f / frameRate)
+			while (isPlaying && elapsed + 1e-4f >= 1f / frameRate)
 			{
 				elapsed -= 1f / frameRate;
 				if (currentFrame < totalFrames) currentFrame++;
