@@ -21,6 +21,7 @@ public static partial class Scenes
 		{ "Settings", Settings },
 		{ "Recorder", Recorder },
 		{ "Numbers", Numbers },
+		{ "Pinata", Pinata },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----
@@ -425,5 +426,98 @@ public static partial class Scenes
 		number.balloonInflateSmallAudioClip = Clip("balloon_inflate", 0.5f);
 		number.balloonPopAudioClip = Clip("balloon_pop", 0.5f);
 		number.numberText = Label("NumberNumber", number.gameObject);
+	}
+
+	static void Pinata()
+	{
+		PinataManager manager = Add<PinataManager>("PinataManager");
+		manager.ga = Analytics();
+		manager.moffPlugin = Plugin();
+		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
+		manager.notConnectDialogView = NotConnectDialog();
+
+		PinataStoryManager story = Add<PinataStoryManager>("PinataStoryManagerObject");
+		story.tag = "GameController";
+		story.pinataManager = manager;
+		story.viewAnimator = Add<Animator>("PinataView");
+		GameObject stages = Obj("PinataStoryManager", story.gameObject);
+		Add<PinataConnectMoffBand>("ConnectMoffBand", stages).Stage = PinataStoryManager.StoryStage.ConnectMoffBand;
+		PinataSelect select = Add<PinataSelect>("Select", stages);
+		select.Stage = PinataStoryManager.StoryStage.Select;
+		select.ga = manager.ga;
+
+		PinataTutorial tutorial = Add<PinataTutorial>("Tutorial", stages);
+		tutorial.Stage = PinataStoryManager.StoryStage.Tutorial;
+		tutorial.ga = manager.ga;
+		tutorial.bgm = Speaker("TutorialBgm", Clip("pinata_bgm", 30f));
+		tutorial.swingToBreadkPinata = Speaker("TutorialSwingToBreak", Clip("swing_to_break_pinata", 2f));
+		tutorial.swingYourArmToBreakPinata = Speaker("TutorialSwingYourArm", Clip("swing_your_arm", 2f));
+		tutorial.swingMissed = Speaker("TutorialSwingMissed", Clip("swing_missed", 0.5f));
+		tutorial.swingHit = Speaker("TutorialSwingHit", Clip("swing_hit", 0.5f));
+		tutorial.swingAudio = Speaker("TutorialSwing", Clip("swing", 0.5f));
+		DemoView demo = Add<DemoView>("DemoView", tutorial.gameObject);
+		demo.gameObject.AddComponent<AudioSource>();
+		demo.demoAnimation = Movie("DemoAnimation", 48, true, demo.gameObject).gameObject;
+		demo.demoAudioClip = Clip("demo_1", 3f);
+		demo.demoAudioClip2 = Clip("demo_2", 2f);
+		tutorial.demoView = demo.gameObject;
+		tutorial.pinata_left = Movie("TutorialPinataLeft", 24, false, tutorial.gameObject, false).gameObject;
+		tutorial.pinata_right = Movie("TutorialPinataRight", 24, false, tutorial.gameObject, false).gameObject;
+		tutorial.pinata_break = Movie("TutorialPinataBreak", 36, false, tutorial.gameObject, false).gameObject;
+		tutorial.pinataSwingHitImage = Add<Image>("TutorialSwingHitImage", tutorial.gameObject, false).gameObject;
+		tutorial.pinataSwingMissImage = Add<Image>("TutorialSwingMissImage", tutorial.gameObject, false).gameObject;
+		tutorial.pinata_image = Add<Image>("TutorialPinataImage", tutorial.gameObject).gameObject;
+		tutorial.directionText = Label("TutorialDirectionText", tutorial.gameObject);
+		tutorial.view = Add<Image>("TutorialView", tutorial.gameObject).gameObject;
+
+		PinataFreeV2 free = Add<PinataFreeV2>("Free", stages);
+		free.Stage = PinataStoryManager.StoryStage.Free;
+		free.ga = manager.ga;
+		free.descriptionView = Description("FreeDescriptionView", free.gameObject);
+		free.messageText = Label("FreeMessageText", free.gameObject);
+		free.debugText = Label("FreeDebugText", free.gameObject);
+		free.swingToBreadkPinata = Speaker("FreeSwingToBreak", Clip("swing_to_break_pinata", 2f));
+		free.swingYourArmToBreakPinata = Speaker("FreeSwingYourArm", Clip("swing_your_arm", 2f));
+		free.swingMissed = Speaker("FreeSwingMissed", Clip("swing_missed", 0.5f));
+		free.swingHit = Speaker("FreeSwingHit", Clip("swing_hit", 0.5f));
+		free.yeahSound = Speaker("FreeYeah", Clip("yeah", 1f));
+		free.pinata_left = new[] { SwingPinata<FreePinataAnimationManager>("FreePinataLeft", free.gameObject).gameObject };
+		free.pinata_right = new[] { SwingPinata<FreePinataAnimationManager>("FreePinataRight", free.gameObject).gameObject };
+		free.pinata_break = new[] { Add<Animator>("FreePinataBreak", free.gameObject, false).gameObject };
+		foreach (GameObject swing in free.pinata_left.Concat(free.pinata_right)) swing.GetComponent<FreePinataAnimationManager>().pinataFreeV2 = free;
+		free.pinataSwingHitImage = Add<Image>("FreeSwingHitImage", free.gameObject, false).gameObject;
+		free.pinataSwingMissImage = Add<Image>("FreeSwingMissImage", free.gameObject, false).gameObject;
+		free.directionText = Label("FreeDirectionText", free.gameObject);
+		free.view = Add<Image>("FreeView", free.gameObject).gameObject;
+
+		PinataTimerV2 timer = Add<PinataTimerV2>("Timer", stages);
+		timer.Stage = PinataStoryManager.StoryStage.Timer;
+		timer.ga = manager.ga;
+		timer.descriptionView = Description("TimerDescriptionView", timer.gameObject);
+		timer.messageText = Label("TimerMessageText", timer.gameObject);
+		timer.debugText = Label("TimerDebugText", timer.gameObject);
+		timer.swingToBreadkPinata = Speaker("TimerSwingToBreak", Clip("swing_to_break_pinata", 2f));
+		timer.swingYourArmToBreakPinata = Speaker("TimerSwingYourArm", Clip("swing_your_arm", 2f));
+		timer.swingMissed = Speaker("TimerSwingMissed", Clip("swing_missed", 0.5f));
+		timer.swingHit = Speaker("TimerSwingHit", Clip("swing_hit", 0.5f));
+		timer.yeahSound = Speaker("TimerYeah", Clip("yeah", 1f));
+		timer.pinata_left = new[] { SwingPinata<TimerPinataAnimationManager>("TimerPinataLeft", timer.gameObject).gameObject };
+		timer.pinata_right = new[] { SwingPinata<TimerPinataAnimationManager>("TimerPinataRight", timer.gameObject).gameObject };
+		timer.pinata_break = new[] { Add<Animator>("TimerPinataBreak", timer.gameObject, false).gameObject };
+		foreach (GameObject swing in timer.pinata_left.Concat(timer.pinata_right)) swing.GetComponent<TimerPinataAnimationManager>().pinataTimerV2 = timer;
+		timer.pinataSwingHitImage = Add<Image>("TimerSwingHitImage", timer.gameObject, false).gameObject;
+		timer.pinataSwingMissImage = Add<Image>("TimerSwingMissImage", timer.gameObject, false).gameObject;
+		timer.directionText = Label("TimerDirectionText", timer.gameObject);
+		timer.view = Add<Image>("TimerView", timer.gameObject).gameObject;
+		timer.timerText = Label("TimerText", timer.gameObject);
+		timer.pointText = Label("PointText", timer.gameObject);
+	}
+
+	/// <summary>A swinging pinata: its clip calls ChangeState 0.5 s after each trigger.</summary>
+	static T SwingPinata<T>(string name, GameObject parent) where T : Component
+	{
+		Animator clip = Add<Animator>(name, parent, false);
+		clip.events.Add(new Animator.ClipEvent { afterTrigger = "trigger", seconds = 0.5f, method = "ChangeState" });
+		return Add<T>(clip.gameObject);
 	}
 }

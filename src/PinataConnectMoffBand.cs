@@ -50,11 +50,13 @@ public class PinataConnectMoffBand : PinataBaseStage {
 	/// when the current one is Completed.
 	/// </summary>
 	private void NextStage(){
-		StoryManager.viewAnimator.SetInteger ("viewState", 1);
+		// The first visit, before the tutorial is marked seen, goes through the tutorial (viewState 2).
+		bool tutorial = !CommonManager.GetPinataTutorialFirstViewState ();
+		StoryManager.viewAnimator.SetInteger ("viewState", tutorial ? 2 : 1);
 		StoryManager.viewAnimator.SetTrigger ("trigger");
 		
 		Status = PinataStoryManager.StageStatus.Completed;
-		StoryManager.Stage = PinataStoryManager.StoryStage.Select;
+		StoryManager.Stage = tutorial ? PinataStoryManager.StoryStage.Tutorial : PinataStoryManager.StoryStage.Select;
 	}
 
 

@@ -29,15 +29,16 @@ namespace UnityEngine
 			bluetoothOn = true;
 			poweredOff.Clear();
 			connected.Clear();
+			heading.Clear();
 		}
 
-		static void Send(string method, string message)
+		static void Send(string method, string message, int frames = 1)
 		{
 			Engine.Later(() =>
 			{
 				GameObject plugin = GameObject.Find("MoffPlugin");
 				if (plugin != null) plugin.SendMessage(method, message, SendMessageOptions.DontRequireReceiver);
-			});
+			}, frames);
 		}
 
 		static string Stamp(string uuid) { return uuid + "," + ((int)(Time.time * 1000)).ToString(CultureInfo.InvariantCulture); }
@@ -103,17 +104,24 @@ namespace UnityEngine
 			return uuid != null ? connected.FirstOrDefault(u => u == uuid) : connected.FirstOrDefault();
 		}
 
-		/// <summary>A hard swing: acceleration past 1.5 g, the magnitude event, and the band turning about its z axis.</summary>
+		static readonly Dictionary<string, float> heading = new Dictionary<string, float>();
+
+		/// <summary>
+		/// A hard swing over three frames: acceleration past 1.5 g with the magnitude event, the band
+		/// turning 80 degrees about its z axis, then the band at rest (1 g, no turn).
+		/// </summary>
 		public static void Swing(string uuid)
 		{
-			float g = 2.0f;
-			Send("onAccelCallBack", Stamp(uuid) + "," + F(g) + "," + F(0.5f) + "," + F(0.2f));
-			Send("onDetectMagnitudeCallBack", Stamp(uuid) + "," + F(g) + "," + F(0f));
-			for (int step = 0; step <= 3; step++)
+			heading.TryGetValue(uuid, out float start);
+			heading[uuid] = start + 80f;
+			Send("onAccelCallBack", Stamp(uuid) + "," + F(2.0f) + "," + F(0.5f) + "," + F(0.2f));
+			Send("onDetectMagnitudeCallBack", Stamp(uuid) + "," + F(2.0f) + "," + F(0f));
+			for (int step = 1; step <= 3; step++)
 			{
-				Quaternion q = Quaternion.Euler(0, 0, step * 40f);
-				Send("onQuaternionCallBack", Stamp(uuid) + "," + F(q.x) + "," + F(q.y) + "," + F(q.z) + "," + F(q.w));
+				Quaternion q = Quaternion.Euler(0, 0, start + Math.Min(step, 2) * 40f);
+				Send("onQuaternionCallBack", Stamp(uuid) + "," + F(q.x) + "," + F(q.y) + "," + F(q.z) + "," + F(q.w), step);
 			}
+			Send("onAccelCallBack", Stamp(uuid) + "," + F(0f) + "," + F(0f) + "," + F(1f), 3);
 		}
 
 		/// <summary>A sensor update whose last two fields are the arm's vertical and horizontal attitude.</summary>

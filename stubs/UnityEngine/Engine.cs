@@ -23,10 +23,10 @@ namespace UnityEngine
 		static string pendingLevel;
 		static bool loading;
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static List<Action> later = new List<Action>();
+		static List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
 
-		/// <summary>Runs an action at the start of the next frame, as a message from another thread arrives.</summary>
-		internal static void Later(Action action) { later.Add(action); }
+		/// <summary>Runs an action at the start of a coming frame, as a message from another thread arrives.</summary>
+		internal static void Later(Action action, int frames = 1) { later.Add(new KeyValuePair<int, Action>(Time.frameCount + frames, action)); }
 
 		/// <summary>Starts a fresh engine: empty scene, time zero, settings read again, then loads the scene.</summary>
 		public static void Boot(string firstScene)
@@ -41,7 +41,7 @@ namespace UnityEngine
 			coroutines = new List<Coroutine>();
 			doomed = new List<KeyValuePair<Object, float>>();
 			InputFrames.Clear();
-			later = new List<Action>();
+			later = new List<KeyValuePair<int, Action>>();
 			pendingLevel = null;
 			BandLibrary.Reset();
 			Time.Reset();
@@ -57,9 +57,9 @@ namespace UnityEngine
 			Time.Advance();
 			Input.Reset();
 			if (InputFrames.Count > 0) InputFrames.Dequeue()();
-			List<Action> arrived = later;
-			later = new List<Action>();
-			foreach (Action a in arrived) a();
+			List<KeyValuePair<int, Action>> arrived = later.Where(l => l.Key <= Time.frameCount).ToList();
+			later.RemoveAll(l => l.Key <= Time.frameCount);
+			foreach (var a in arrived) a.Value();
 			List<Behaviour> live = AllObjects().SelectMany(g => g.components.OfType<Behaviour>()).ToList();
 			foreach (Behaviour b in live)
 				if (b.live && !b.started) { b.started = true; Call(b, "Start"); }
