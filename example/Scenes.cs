@@ -22,6 +22,7 @@ public static partial class Scenes
 		{ "Recorder", Recorder },
 		{ "Numbers", Numbers },
 		{ "Pinata", Pinata },
+		{ "Dance", Dance },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----
@@ -519,5 +520,114 @@ public static partial class Scenes
 		Animator clip = Add<Animator>(name, parent, false);
 		clip.events.Add(new Animator.ClipEvent { afterTrigger = "trigger", seconds = 0.5f, method = "ChangeState" });
 		return Add<T>(clip.gameObject);
+	}
+
+	static GameObject[] Dancers(string name, int count, GameObject parent)
+	{
+		return Enumerable.Range(0, count).Select(i => Movie(name + i, 24, true, parent, false).gameObject).ToArray();
+	}
+
+	static void Dance()
+	{
+		DanceManager manager = Add<DanceManager>("DanceManager");
+		manager.ga = Analytics();
+		manager.moffPlugin = Plugin();
+		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
+		manager.notConnectDialogView = NotConnectDialog();
+
+		DanceStoryManager story = Add<DanceStoryManager>("DanceStoryManagerObject");
+		story.tag = "GameController";
+		story.danceManager = manager;
+		story.viewAnimator = Add<Animator>("DanceView");
+		GameObject stages = Obj("DanceStoryManager", story.gameObject);
+		Add<DanceConnectMoffBand>("ConnectMoffBand", stages).Stage = DanceStoryManager.StoryStage.ConnectMoffBand;
+		DanceSelect select = Add<DanceSelect>("Select", stages);
+		select.Stage = DanceStoryManager.StoryStage.Select;
+		select.ga = manager.ga;
+
+		DanceFreeze freeze = Add<DanceFreeze>("Freeze", stages);
+		freeze.Stage = DanceStoryManager.StoryStage.Freeze;
+		GameObject f = freeze.gameObject;
+		freeze.descriptionView = Description("FreezeDescriptionView", f);
+		freeze.iceBlock = Add<Image>("IceBlock", f, false).gameObject;
+		freeze.hiphopFloor = Add<Image>("HiphopFloor", f, false).gameObject;
+		freeze.discoFloor = Add<Image>("DiscoFloor", f, false).gameObject;
+		freeze.countryFloor = Add<Image>("CountryFloor", f, false).gameObject;
+		freeze.hiphopAnimations = Dancers("HiphopDancer", 4, f);
+		freeze.discoAnimations = Dancers("DiscoDancer", 5, f);
+		freeze.countryAnimations = Dancers("CountryDancer", 4, f);
+		freeze.hiphopButtonImage = Add<Image>("HiphopButton", f);
+		freeze.discoButtonImage = Add<Image>("DiscoButton", f);
+		freeze.cuntryButtonImage = Add<Image>("CountryButton", f);
+		freeze.hiphopFloorSprite = Art("floor_hiphop");
+		freeze.discoFloorSprite = Art("floor_disco");
+		freeze.countryFloorSprite = Art("floor_country");
+		freeze.hiphopButtonSprite = Art("button_hiphop");
+		freeze.selectHiphopButtonSprite = Art("button_hiphop_selected");
+		freeze.discoButtonSprite = Art("button_disco");
+		freeze.selectDiscoButtonSprite = Art("button_disco_selected");
+		freeze.cuntryButtonSprite = Art("button_country");
+		freeze.selectCuntryButtonSprite = Art("button_country_selected");
+		freeze.bgmAudioSource = Speaker("FreezeBgm");
+		freeze.bgmAudioSource.loop = true;
+		freeze.vocalAudioSource = Speaker("FreezeVocal");
+		freeze.moveAudioSource = Speaker("FreezeMove");
+		freeze.effectAudioSource = Speaker("FreezeEffect");
+		freeze.hiphopAudioClip = Clip("hiphop", 30f);
+		freeze.discoAudioClip = Clip("disco", 30f);
+		freeze.countryAudioClip = Clip("country", 30f);
+		freeze.letsDanceAudioClip = Clip("lets_dance");
+		freeze.danceAudioClip = Clip("dance");
+		freeze.freezeAudioClip = Clip("freeze");
+		freeze.HipHopClapAudioClip = Clip("hiphop_clap");
+		freeze.HipHopScratchAudioClip = Clip("hiphop_scratch");
+		freeze.DiscoWobbleAudioClip = Clip("disco_wobble");
+		freeze.DiscoLaserAudioClip = Clip("disco_laser");
+		freeze.CountrySpringAudioClip = Clip("country_spring");
+		freeze.CountryChickenAudioClip = Clip("country_chicken");
+		freeze.iceFreezingAudioClip = Clip("ice_freezing");
+
+		DanceFollowAlong follow = Add<DanceFollowAlong>("FollowAlong", stages);
+		follow.Stage = DanceStoryManager.StoryStage.FollowAlong;
+		GameObject a = follow.gameObject;
+		follow.descriptionView = Description("FollowDescriptionView", a);
+		follow.completionView = Obj("CompletionView", a, false);
+		follow.completionImage = Add<Image>("CompletionImage", follow.completionView);
+		follow.followAnimations = new[] { "Up", "Down", "Left", "Right", "Base" }.Select(d => Movie("Follow" + d + "Animation", 24, true, a, false).gameObject).ToArray();
+		follow.checkMarkAnimation = Movie("CheckMarkAnimation", 20, false, a).gameObject;
+		follow.followImage = Add<Image>("FollowImage", a);
+		follow.arrowUpSprite = Art("arrow_up");
+		follow.arrowDownSprite = Art("arrow_down");
+		follow.arrowLeftSprite = Art("arrow_left");
+		follow.arrowRightSprite = Art("arrow_right");
+		follow.clearSprite = Art("clear");
+		follow.completionSprites = Arts("completion_", 5);
+		follow.bgmAudioSource = Speaker("FollowBgm");
+		follow.bgmAudioSource.loop = true;
+		follow.vocalAudioSource = Speaker("FollowVocal");
+		follow.effectAudioSource = Speaker("FollowEffect");
+		follow.bluesLoopAudioClip = Clip("blues_loop", 16f);
+		follow.genericLoopAudioClip = Clip("generic_loop", 16f);
+		follow.readyToDanceFollowmeAudioClip = Clip("ready_to_dance_follow_me", 1.5f);
+		follow.letsGoLeftAudioClip = Clip("lets_go_left");
+		follow.letsGoRightAudioClip = Clip("lets_go_right");
+		follow.letsGoUpAudioClip = Clip("lets_go_up");
+		follow.letsGoDownAudioClip = Clip("lets_go_down");
+		follow.swipLeftAudioClip = Clip("swipe_left");
+		follow.swipRightAudioClip = Clip("swipe_right");
+		follow.swipUpAudioClip = Clip("swipe_up");
+		follow.swipDownAudioClip = Clip("swipe_down");
+		follow.herewegoAudioClip = Clip("here_we_go");
+		follow.niceAudioClip = Clip("nice");
+		follow.greatAudioClip = Clip("great");
+		follow.soCloseAudioClip = Clip("so_close");
+		follow.almostAudioClip = Clip("almost");
+		follow.checkMarkDingAudioClip = Clip("check_mark_ding", 0.5f);
+		follow.youDidItAudioClip = Clip("you_did_it", 1.5f);
+		follow.cherringAudioClip = Clip("cherring", 1f);
+
+		// The bar clock of the Follow Along music: 120 beats a minute, four to the bar.
+		Music music = Add<Music>("Music");
+		music.source = follow.bgmAudioSource;
 	}
 }
