@@ -109,12 +109,12 @@ public class DanceTests
 		Game game = Dance().Do("click DanceSelect.FollowAlongButtonClick", "wait 3.5");
 		DanceFollowAlong follow = game.Find<DanceFollowAlong>();
 		var times = new List<float>();
-		string shown = follow.followImage.sprite.name;
+		string shown = follow.followImage.sprite?.name;
 		for (int frame = 0; frame < 600 && times.Count < 3; frame++)
 		{
 			Engine.Frame();
-			if (follow.followImage.sprite.name != shown) times.Add(Time.time);
-			shown = follow.followImage.sprite.name;
+			if (follow.followImage.sprite?.name != shown) times.Add(Time.time);
+			shown = follow.followImage.sprite?.name;
 		}
 		Assert.Equal(3, times.Count);
 		Assert.InRange(times[1] - times[0], 1.95f, 2.05f);
