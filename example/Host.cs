@@ -140,7 +140,15 @@ public static class Host
 					case Renderer r: parts.Add("material " + r.sharedMaterial.name + " " + r.sharedMaterial.color + (r.sharedMaterial.mainTexture != null ? " texture " + r.sharedMaterial.mainTexture.name : "")); break;
 					case Animator a: if (a.Parameters.Any()) parts.Add("animator " + string.Join(", ", a.Parameters.Select(p => p.Key + "=" + p.Value))); break;
 					case MovieClipBehaviour m: parts.Add("clip frame " + m.movieClip.getCurrentFrame() + "/" + m.movieClip.getTotalFrames() + (m.movieClip.isPlaying ? " playing" : "")); break;
+					case Camera cam: parts.Add("orthographicSize " + cam.orthographicSize); break;
 					case AudioSource s: if (s.isPlaying) parts.Add("playing " + s.clip.name); break;
+					case VELVATIX.Trampoline.LocalizationData l:
+						if (l.hasFinishedPopulatingData) parts.Add(l.country + " " + l.state + " " + l.zipcode + " stations " + string.Join(", ", l.stations.Select(st => st.callLetters + " " + st.imageURL)));
+						break;
+					case VELVATIX.Trampoline.MoreAppsData m:
+						if (m.viewBlocks != null) parts.Add((m.hasFinishedPopulatingData ? "" : "unfinished ") + "blocks " + string.Join(", ", m.viewBlocks.Select(b => b.index + ":" + b.type
+							+ (b.appList != null ? " [" + string.Join("; ", b.appList.Select(app => app.name)) + "]" : ""))));
+						break;
 				}
 			}
 			Engine.Print(new string(' ', depth * 2) + string.Join(" | ", parts));

@@ -23,6 +23,7 @@ public static partial class Scenes
 		{ "Numbers", Numbers },
 		{ "Pinata", Pinata },
 		{ "Dance", Dance },
+		{ "Trampoline", Trampoline },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----
@@ -629,5 +630,78 @@ public static partial class Scenes
 		// The bar clock of the Follow Along music: 120 beats a minute, four to the bar.
 		Music music = Add<Music>("Music");
 		music.source = follow.bgmAudioSource;
+	}
+
+	// ---- the bundled Trampoline library, as one of its scenes holds it ----
+
+	static Renderer Logo(string name, float x, float y)
+	{
+		MeshRenderer logo = Add<MeshRenderer>(name);
+		logo.sharedMaterial = new Material { name = name };
+		logo.transform.position = new Vector3(x, y, 0);
+		return logo;
+	}
+
+	static void Trampoline()
+	{
+		GoogleAnalyticsV3 ga = Analytics();
+		Add<VELVATIX.Trampoline.Analytics>("Analytics").googleAnalytics = ga;
+		Camera main = Add<Camera>("Main Camera");
+		main.gameObject.AddComponent<VELVATIX.Trampoline.UICamera>();
+		TouchInput();
+
+		VELVATIX.Trampoline.ScreenFade fade = Add<VELVATIX.Trampoline.ScreenFade>("ScreenFade");
+		fade.fadeTexture = new Texture2D(4, 4);
+		VELVATIX.Trampoline.JSONToData json = Add<VELVATIX.Trampoline.JSONToData>("JSONToData");
+		VELVATIX.Trampoline.LocalizationData localization = Add<VELVATIX.Trampoline.LocalizationData>("LocalizationData");
+		VELVATIX.Trampoline.LocalizationDataDownloader downloader = Add<VELVATIX.Trampoline.LocalizationDataDownloader>("LocalizationDataDownloader");
+		VELVATIX.Trampoline.SplashScreen splash = Add<VELVATIX.Trampoline.SplashScreen>("SplashScreen");
+		splash.screenFade = fade;
+		splash.localizationDataDownloader = downloader;
+		splash.localizationData = localization;
+		splash.velvatixLogo = Logo("VelvatixLogo", 0, 100).gameObject;
+		splash.stationLogo = Logo("StationLogo", 0, -100).gameObject;
+		downloader.jsonToData = json;
+		downloader.localizationData = localization;
+		downloader.stationLogoObject = localization.stationLogoObject = splash.stationLogo;
+
+		VELVATIX.Trampoline.MoreAppsData moreApps = Add<VELVATIX.Trampoline.MoreAppsData>("MoreAppsData");
+		moreApps.headerObject = Logo("MoreAppsHeader", 0, 300).gameObject;
+		moreApps.backgroundObject = Logo("MoreAppsBackground", 0, 0).gameObject;
+		moreApps.moreAppsButton = Add<VELVATIX.Trampoline.MoreAppsButton>("MoreAppsButton");
+		json.moreAppsData = moreApps;
+		json.localizationData = localization;
+		Add<VELVATIX.Trampoline.DataDownloader>("DataDownloader").jsonToData = json;
+
+		TrampolineGate();
+	}
+
+	/// <summary>The library's parents gate, laid out in screen pixels like the game's.</summary>
+	static void TrampolineGate()
+	{
+		VELVATIX.Trampoline.ParentsGate gate = Touchable(Add<VELVATIX.Trampoline.ParentsGate>("Trampoline Parents Gate"), Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height);
+		gate.url = "https://apps.example/";
+		gate.successAction = VELVATIX.Trampoline.ParentsGate.SuccessAction.OpenURL;
+		gate.displayParent = Obj("TrampolineGateDisplay");
+		gate.instructionText = Add<TextMesh>("TrampolineInstructionText", gate.displayParent);
+		gate.instructionText.transform.localPosition = new Vector3(640, 560, 0);
+		gate.lockObject = Obj("TrampolineLock", gate.displayParent);
+		gate.languageText = Add<TextMesh>("TrampolineLanguageText", gate.displayParent);
+		Material[] shapes = { new Material { name = "circle" }, new Material { name = "square" }, new Material { name = "triangle" } };
+		var positions = new[] { VELVATIX.Trampoline.ParentsGateToken.TokenPosition.Left, VELVATIX.Trampoline.ParentsGateToken.TokenPosition.Center, VELVATIX.Trampoline.ParentsGateToken.TokenPosition.Right };
+		var tokens = positions.Select((position, i) =>
+		{
+			var token = Touchable(Add<VELVATIX.Trampoline.ParentsGateToken>("Trampoline" + position + "Token"), 440 + 200 * i, 300, 120, 120);
+			token.parentsGate = gate;
+			token.tokenPosition = position;
+			token.displayObject = Add<MeshRenderer>(token.name + "Shape", token.gameObject).gameObject;
+			token.circleMaterial = shapes[0];
+			token.squareMaterial = shapes[1];
+			token.triangleMaterial = shapes[2];
+			return token;
+		}).ToArray();
+		gate.leftToken = tokens[0];
+		gate.centerToken = tokens[1];
+		gate.rightToken = tokens[2];
 	}
 }

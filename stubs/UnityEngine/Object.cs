@@ -15,8 +15,10 @@ namespace UnityEngine
 
 	public class Object
 	{
-		public string name;
+		string objectName;
 		internal bool destroyed;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -172,6 +174,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
