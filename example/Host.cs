@@ -106,9 +106,9 @@ public static class Host
 
 	static void Band(string[] w)
 	{
-		string uuid = BandLibrary.Connected(w[0] == "swing" && w.Length > 1 ? w[1] : w[0] == "power" && w.Length > 2 ? w[2] : null);
-		if (w[0] == "power" && w.Length > 2) uuid = w[2];
-		if (uuid == null) { Engine.Print("[band] no band connected"); return; }
+		string named = w[0] == "swing" && w.Length > 1 ? w[1] : w[0] == "power" && w.Length > 2 ? w[2] : null;
+		string uuid = w[0] == "power" && w[1] == "on" ? named ?? BandLibrary.PoweredOff() : BandLibrary.Connected(named);
+		if (uuid == null) { Engine.Print("[band] no band " + (w[0] == "power" && w[1] == "on" ? "is off" : "connected")); return; }
 		switch (w[0])
 		{
 			case "swing": BandLibrary.Swing(uuid); break;

@@ -159,7 +159,6 @@ public static partial class Scenes
 	static Camera TouchInput()
 	{
 		Camera camera = Add<Camera>("UICamera");
-		camera.tag = "MainCamera";
 		camera.orthographicSize = Screen.height / 2f;
 		camera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10);
 		Add<TouchInputHandler>("TouchInputHandler").uiCamera = camera;

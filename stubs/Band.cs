@@ -98,6 +98,9 @@ namespace UnityEngine
 			if (connected.Contains(uuid)) Drop(uuid);
 		}
 
+		/// <summary>The first band that was powered off.</summary>
+		public static string PoweredOff() { return poweredOff.FirstOrDefault(); }
+
 		/// <summary>The connected band a command means: the one named, else the first.</summary>
 		public static string Connected(string uuid)
 		{

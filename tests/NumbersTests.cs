@@ -41,6 +41,8 @@ public class NumbersTests
 		Assert.Equal("10", game.Find<NumbersCountingCountDown>().numberText.text);
 	}
 
+	static int Splats() { return Engine.AllObjects().Count(g => g.name.EndsWith("(Clone)")); }
+
 	[Fact]
 	public void TheTapAfterTheMaximumClearsTheSplatsAndChangesTheirKind()
 	{
@@ -48,13 +50,12 @@ public class NumbersTests
 		NumbersCountingFree free = game.Find<NumbersCountingFree>();
 		for (int i = 0; i < 50; i++) game.Do("click NumbersCountingFree.TouchButtonClick");
 		Assert.Equal("50", free.numberTextMesh.text);
-		int splats = free.GetComponentsInChildren<MovieClipBehaviour>().Length;
-		Assert.Equal(50, splats);
+		Assert.Equal(50, Splats());
 		Sprite kind = free.barImage.sprite;
 		Tap(game, "Free", 1);
 		game.Do("wait 0.1");
 		Assert.Equal("0", free.numberTextMesh.text);
-		Assert.Empty(free.GetComponentsInChildren<MovieClipBehaviour>());
+		Assert.Equal(0, Splats());
 		Assert.NotSame(kind, free.barImage.sprite);
 	}
 

@@ -78,7 +78,7 @@ public class TrampolineTests : IClassFixture<ContentServer>
 		Assert.Empty(data.viewBlocks);
 		json.CreateMoreAppsDataFromJSONString("{\"header_color\":\"000000\",\"background_color\":\"FFFFFF\",\"panel_title_color\":\"808080\"}");
 		Assert.False(data.hasFinishedPopulatingData);
-		Assert.Equal(Color.black, data.headerColor);
+		Assert.Equal(new Color(0, 0, 0), data.headerColor);
 	}
 
 	[Fact]

@@ -292,13 +292,12 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(source, map);
 			copy.name = source.name + "(Clone)";
-			if (parent != null) copy.transform.SetParent(parent, false);
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
 			Activate(copy);
@@ -336,7 +335,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.FieldType == typeof(Transform) && t == typeof(Transform)) continue;
+					if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.FieldType == typeof(Transform) && t == typeof(Transform)) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t.Assembly != typeof(Engine).Assembly) continue;
 					if (f.Name == "children") continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));

@@ -63,7 +63,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public float volume = 1f;
 		public bool loop;
 		[NonSerialized] bool playing;
 		[NonSerialized] float startTime;
@@ -93,13 +92,6 @@ namespace UnityEngine
 			pausedAt = time;
 			playing = false;
 			Engine.Print("[sound] " + gameObject.name + " paused");
-		}
-		public void UnPause()
-		{
-			if (pausedAt < 0) return;
-			playing = true;
-			startTime = Time.time - pausedAt / Math.Abs(pitch);
-			pausedAt = -1f;
 		}
 		public void Stop()
 		{
@@ -208,7 +200,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public void Apply() { }
 		/// <summary>Takes the size from a PNG header; the pixels stay blank.</summary>
@@ -230,8 +221,6 @@ namespace UnityEngine
 			return new Sprite { texture = texture, name = texture.name };
 		}
 	}
-
-	public class Font : Object { }
 
 	public class Material : Object
 	{
@@ -257,11 +246,6 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SpriteRenderer : Renderer
-	{
-		public Sprite sprite;
-		public Color color = Color.white;
-	}
 
 	public class TextMesh : Component
 	{
@@ -318,7 +302,6 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5f;
 		public bool orthographic = true;
-		public static Camera main { get { return Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null); } }
 
 		/// <summary>Orthographic projection: the screen's height spans twice orthographicSize world units.</summary>
 		public Ray ScreenPointToRay(Vector3 screen)

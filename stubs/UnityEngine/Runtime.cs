@@ -87,8 +87,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return values.TryGetValue(key, out string v) ? v : ""; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static int GetInt(string key) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : 0; }
-		public static void DeleteKey(string key) { values.Remove(key); File.WriteAllText(FilePath, JsonSerializer.Serialize(values)); }
-		public static void Save() { }
 	}
 
 	public static class Random
@@ -99,12 +97,10 @@ namespace UnityEngine
 			string seed = Environment.GetEnvironmentVariable("GAME_SEED");
 			rng = string.IsNullOrEmpty(seed) ? new System.Random() : new System.Random(int.Parse(seed));
 		}
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 		/// <summary>Integer range: max is exclusive.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		/// <summary>Float range: max is inclusive.</summary>
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -128,7 +124,6 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
 		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }

@@ -10,18 +10,15 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public Font font;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class InputField : Behaviour
 	{
 		public string text = "";
-		public Text textComponent;
 	}
 }
