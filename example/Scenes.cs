@@ -359,21 +359,29 @@ public static partial class Scenes
 		}).ToArray();
 	}
 
+	/// <summary>
+	/// A game's manager with the band and its dialogs, and its story manager (tag GameController) with
+	/// its view animator; returns the child, named after the story manager, that holds the stages.
+	/// </summary>
+	static GameObject Story(string game, dynamic manager, MonoBehaviour story)
+	{
+		manager.moffPlugin = Plugin();
+		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
+		manager.notConnectDialogView = NotConnectDialog();
+		story.tag = "GameController";
+		((dynamic)story).viewAnimator = Add<Animator>(game + "View");
+		return Obj(game + "StoryManager", story.gameObject);
+	}
+
 	static void Numbers()
 	{
 		Resources.Register("Font/numbers_transparent", Arts("number_", 18 + 50));
 		NumbersManager manager = Add<NumbersManager>("NumbersManager");
-		manager.moffPlugin = Plugin();
-		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
-		manager.notConnectDialogView = NotConnectDialog();
-
 		NumbersStoryManager story = Add<NumbersStoryManager>("NumbersStoryManagerObject");
-		story.tag = "GameController";
+		GameObject stages = Story("Numbers", manager, story);
 		story.numbersManager = manager;
-		story.viewAnimator = Add<Animator>("NumbersView");
 		story.vocalAudioClips = Clips("count_", 50, 0.6f);
 		Add<NumberSetImage>(Add<Image>("YourNumberImage").gameObject).yourNumber = true;
-		GameObject stages = Obj("NumbersStoryManager", story.gameObject);
 		Add<NumbersConnectMoffBand>("ConnectMoffBand", stages).Stage = NumbersStoryManager.StoryStage.ConnectMoffBand;
 		Add<NumbersSelect>("Select", stages).Stage = NumbersStoryManager.StoryStage.Select;
 
@@ -433,15 +441,9 @@ public static partial class Scenes
 	{
 		PinataManager manager = Add<PinataManager>("PinataManager");
 		manager.ga = Analytics();
-		manager.moffPlugin = Plugin();
-		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
-		manager.notConnectDialogView = NotConnectDialog();
-
 		PinataStoryManager story = Add<PinataStoryManager>("PinataStoryManagerObject");
-		story.tag = "GameController";
+		GameObject stages = Story("Pinata", manager, story);
 		story.pinataManager = manager;
-		story.viewAnimator = Add<Animator>("PinataView");
-		GameObject stages = Obj("PinataStoryManager", story.gameObject);
 		Add<PinataConnectMoffBand>("ConnectMoffBand", stages).Stage = PinataStoryManager.StoryStage.ConnectMoffBand;
 		PinataSelect select = Add<PinataSelect>("Select", stages);
 		select.Stage = PinataStoryManager.StoryStage.Select;
@@ -471,55 +473,47 @@ public static partial class Scenes
 		tutorial.directionText = Label("TutorialDirectionText", tutorial.gameObject);
 		tutorial.view = Add<Image>("TutorialView", tutorial.gameObject).gameObject;
 
-		PinataFreeV2 free = Add<PinataFreeV2>("Free", stages);
+		PinataFreeV2 free = PinataMode(Add<PinataFreeV2>("Free", stages), "Free", manager.ga);
 		free.Stage = PinataStoryManager.StoryStage.Free;
-		free.ga = manager.ga;
-		free.descriptionView = Description("FreeDescriptionView", free.gameObject);
-		free.messageText = Label("FreeMessageText", free.gameObject);
-		free.debugText = Label("FreeDebugText", free.gameObject);
-		free.swingToBreadkPinata = Speaker("FreeSwingToBreak", Clip("swing_to_break_pinata", 2f));
-		free.swingYourArmToBreakPinata = Speaker("FreeSwingYourArm", Clip("swing_your_arm", 2f));
-		free.swingMissed = Speaker("FreeSwingMissed", Clip("swing_missed", 0.5f));
-		free.swingHit = Speaker("FreeSwingHit", Clip("swing_hit", 0.5f));
-		free.yeahSound = Speaker("FreeYeah", Clip("yeah", 1f));
-		free.pinata_left = new[] { SwingPinata<FreePinataAnimationManager>("FreePinataLeft", free.gameObject).gameObject };
-		free.pinata_right = new[] { SwingPinata<FreePinataAnimationManager>("FreePinataRight", free.gameObject).gameObject };
-		free.pinata_break = new[] { Add<Animator>("FreePinataBreak", free.gameObject, false).gameObject };
-		foreach (GameObject swing in free.pinata_left.Concat(free.pinata_right)) swing.GetComponent<FreePinataAnimationManager>().pinataFreeV2 = free;
-		free.pinataSwingHitImage = Add<Image>("FreeSwingHitImage", free.gameObject, false).gameObject;
-		free.pinataSwingMissImage = Add<Image>("FreeSwingMissImage", free.gameObject, false).gameObject;
-		free.directionText = Label("FreeDirectionText", free.gameObject);
-		free.view = Add<Image>("FreeView", free.gameObject).gameObject;
+		foreach (GameObject swing in free.pinata_left.Concat(free.pinata_right)) swing.AddComponent<FreePinataAnimationManager>().pinataFreeV2 = free;
 
-		PinataTimerV2 timer = Add<PinataTimerV2>("Timer", stages);
+		PinataTimerV2 timer = PinataMode(Add<PinataTimerV2>("Timer", stages), "Timer", manager.ga);
 		timer.Stage = PinataStoryManager.StoryStage.Timer;
-		timer.ga = manager.ga;
-		timer.descriptionView = Description("TimerDescriptionView", timer.gameObject);
-		timer.messageText = Label("TimerMessageText", timer.gameObject);
-		timer.debugText = Label("TimerDebugText", timer.gameObject);
-		timer.swingToBreadkPinata = Speaker("TimerSwingToBreak", Clip("swing_to_break_pinata", 2f));
-		timer.swingYourArmToBreakPinata = Speaker("TimerSwingYourArm", Clip("swing_your_arm", 2f));
-		timer.swingMissed = Speaker("TimerSwingMissed", Clip("swing_missed", 0.5f));
-		timer.swingHit = Speaker("TimerSwingHit", Clip("swing_hit", 0.5f));
-		timer.yeahSound = Speaker("TimerYeah", Clip("yeah", 1f));
-		timer.pinata_left = new[] { SwingPinata<TimerPinataAnimationManager>("TimerPinataLeft", timer.gameObject).gameObject };
-		timer.pinata_right = new[] { SwingPinata<TimerPinataAnimationManager>("TimerPinataRight", timer.gameObject).gameObject };
-		timer.pinata_break = new[] { Add<Animator>("TimerPinataBreak", timer.gameObject, false).gameObject };
-		foreach (GameObject swing in timer.pinata_left.Concat(timer.pinata_right)) swing.GetComponent<TimerPinataAnimationManager>().pinataTimerV2 = timer;
-		timer.pinataSwingHitImage = Add<Image>("TimerSwingHitImage", timer.gameObject, false).gameObject;
-		timer.pinataSwingMissImage = Add<Image>("TimerSwingMissImage", timer.gameObject, false).gameObject;
-		timer.directionText = Label("TimerDirectionText", timer.gameObject);
-		timer.view = Add<Image>("TimerView", timer.gameObject).gameObject;
+		foreach (GameObject swing in timer.pinata_left.Concat(timer.pinata_right)) swing.AddComponent<TimerPinataAnimationManager>().pinataTimerV2 = timer;
 		timer.timerText = Label("TimerText", timer.gameObject);
 		timer.pointText = Label("PointText", timer.gameObject);
 	}
 
+	/// <summary>The views and sounds that burst mode and party mode both have, on fields of the same names.</summary>
+	static T PinataMode<T>(T stage, string name, GoogleAnalyticsV3 ga) where T : PinataBaseStage
+	{
+		dynamic mode = stage;
+		GameObject at = stage.gameObject;
+		mode.ga = ga;
+		mode.descriptionView = Description(name + "DescriptionView", at);
+		mode.messageText = Label(name + "MessageText", at);
+		mode.debugText = Label(name + "DebugText", at);
+		mode.swingToBreadkPinata = Speaker(name + "SwingToBreak", Clip("swing_to_break_pinata", 2f));
+		mode.swingYourArmToBreakPinata = Speaker(name + "SwingYourArm", Clip("swing_your_arm", 2f));
+		mode.swingMissed = Speaker(name + "SwingMissed", Clip("swing_missed", 0.5f));
+		mode.swingHit = Speaker(name + "SwingHit", Clip("swing_hit", 0.5f));
+		mode.yeahSound = Speaker(name + "Yeah", Clip("yeah", 1f));
+		mode.pinata_left = new[] { SwingPinata(name + "PinataLeft", at) };
+		mode.pinata_right = new[] { SwingPinata(name + "PinataRight", at) };
+		mode.pinata_break = new[] { Add<Animator>(name + "PinataBreak", at, false).gameObject };
+		mode.pinataSwingHitImage = Add<Image>(name + "SwingHitImage", at, false).gameObject;
+		mode.pinataSwingMissImage = Add<Image>(name + "SwingMissImage", at, false).gameObject;
+		mode.directionText = Label(name + "DirectionText", at);
+		mode.view = Add<Image>(name + "View", at).gameObject;
+		return stage;
+	}
+
 	/// <summary>A swinging pinata: its clip calls ChangeState 0.5 s after each trigger.</summary>
-	static T SwingPinata<T>(string name, GameObject parent) where T : Component
+	static GameObject SwingPinata(string name, GameObject parent)
 	{
 		Animator clip = Add<Animator>(name, parent, false);
 		clip.events.Add(new Animator.ClipEvent { afterTrigger = "trigger", seconds = 0.5f, method = "ChangeState" });
-		return Add<T>(clip.gameObject);
+		return clip.gameObject;
 	}
 
 	static GameObject[] Dancers(string name, int count, GameObject parent)
@@ -531,15 +525,9 @@ public static partial class Scenes
 	{
 		DanceManager manager = Add<DanceManager>("DanceManager");
 		manager.ga = Analytics();
-		manager.moffPlugin = Plugin();
-		manager.progresView = Add<Progres>("ProgresView", null, false).gameObject;
-		manager.notConnectDialogView = NotConnectDialog();
-
 		DanceStoryManager story = Add<DanceStoryManager>("DanceStoryManagerObject");
-		story.tag = "GameController";
+		GameObject stages = Story("Dance", manager, story);
 		story.danceManager = manager;
-		story.viewAnimator = Add<Animator>("DanceView");
-		GameObject stages = Obj("DanceStoryManager", story.gameObject);
 		Add<DanceConnectMoffBand>("ConnectMoffBand", stages).Stage = DanceStoryManager.StoryStage.ConnectMoffBand;
 		DanceSelect select = Add<DanceSelect>("Select", stages);
 		select.Stage = DanceStoryManager.StoryStage.Select;
