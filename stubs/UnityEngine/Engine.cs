@@ -135,7 +135,7 @@ namespace UnityEngine
 		{
 			foreach (Behaviour b in before)
 				if (!ShouldBeLive(b)) { b.live = false; Call(b, "OnDisable"); }
-			coroutines.RemoveAll(c => c.owner.destroyed || !c.owner.gameObject.activeInHierarchy);
+			StopCoroutines(c => c.owner.destroyed || !c.owner.gameObject.activeInHierarchy);
 			Activate(go);
 		}
 
@@ -195,7 +195,7 @@ namespace UnityEngine
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 			}
-			coroutines.RemoveAll(co => co.owner.destroyed);
+			StopCoroutines(co => co.owner.destroyed);
 		}
 
 		// ---- coroutines ----
