@@ -130,8 +130,17 @@ namespace UnityEngine
 		/// <summary>A sensor update whose last two fields are the arm's vertical and horizontal attitude.</summary>
 		public static void Pose(string uuid, string vertical, string horizontal)
 		{
-			string vector = "0 0 1";
-			Send("onSensorUpdateCallBack", Stamp(uuid) + ",0 0 0 1,0 0 -1,0 0 0,0 0 0,0 0 0," + vector + "," + vector + "," + vertical + "," + horizontal);
+			// The arm's pitch and yaw in degrees for each attitude name; the band lies still in that pose.
+			string[] names = { "Up", "BaseUp", "Base", "BaseDown", "Down", "Left", "LeftMiddle", "RightMiddle", "Right" };
+			float[] angles = { 90, 45, 0, -45, -90, -90, -45, 45, 90 };
+			float pitch = Array.IndexOf(names, vertical) is int v && v >= 0 && v < 5 ? angles[v] : 0;
+			float yaw = Array.IndexOf(names, horizontal) is int h && h >= 5 ? angles[h] : 0;
+			heading.TryGetValue(uuid, out float roll);
+			Quaternion q = Quaternion.Euler(-pitch, yaw, roll);
+			float p = pitch * Mathf.Deg2Rad, y = yaw * Mathf.Deg2Rad;
+			string arm = F(Mathf.Sin(y) * Mathf.Cos(p)) + " " + F(Mathf.Sin(p)) + " " + F(Mathf.Cos(y) * Mathf.Cos(p));
+			Send("onSensorUpdateCallBack", Stamp(uuid) + "," + F(q.x) + " " + F(q.y) + " " + F(q.z) + " " + F(q.w) + ",0 0 1,0 0 0,"
+				+ F(pitch) + " " + F(yaw) + " " + F(roll) + ",0 0 0," + arm + "," + arm + "," + vertical + "," + horizontal);
 		}
 
 		public static void Button(string uuid)
