@@ -15,7 +15,7 @@ public static class Program
 			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			try { Host.Execute(line); }
-			catch (Exception e) { Console.WriteLine("[host] " + (e.InnerException ?? e)); }
+			catch (Exception e) { Exception inner = e.InnerException ?? e; Console.WriteLine("[host] " + (inner is ArgumentException ? inner.Message : inner.ToString())); }
 		}
 	}
 }
