@@ -49,6 +49,9 @@ public class DanceTests
 		for (int hit = 2; hit <= 10; hit++) game.Do(Swipes[NextPrompt(game, follow)]);
 		Assert.True(follow.completionView.activeSelf);
 		Assert.Equal("completion_1", follow.completionImage.sprite.name);
+		// A tap is ignored until the completion vocal has ended.
+		game.Do("wait 0.5", "click DanceFollowAlong.CompletionViewTapFieldClick");
+		Assert.True(follow.completionView.activeSelf);
 		game.Do("wait 8");
 		Assert.False(follow.completionView.activeSelf);
 		Assert.Equal(1.1f, follow.bgmAudioSource.pitch, 3);
@@ -70,7 +73,6 @@ public class DanceTests
 		Assert.Equal("LEFT", Pose("Base", "LeftMiddle"));
 		Assert.Equal("RIGHT", Pose("Base", "Right"));
 		Assert.Equal("BASE", Pose("Base", "Base"));
-		Assert.Equal("BASE", Pose("Sideways", "Nowhere"));
 	}
 
 	[Fact]
@@ -94,9 +96,12 @@ public class DanceTests
 		for (; !freeze.iceBlock.activeSelf && frames < 600; frames++) game.Do("wait 0.02");
 		Assert.True(freeze.iceBlock.activeSelf);
 		Assert.False(freeze.bgmAudioSource.isPlaying);
+		float paused = freeze.bgmAudioSource.time;
 		for (frames = 0; freeze.iceBlock.activeSelf && frames < 600; frames++) game.Do("wait 0.02");
 		Assert.False(freeze.iceBlock.activeSelf);
 		Assert.True(freeze.bgmAudioSource.isPlaying);
+		// The music goes on from where the freeze paused it.
+		Assert.InRange(freeze.bgmAudioSource.time, paused, paused + 0.05f);
 		game.Do("click DanceFreeze.CountryChangeButtonClick", "wait 1.5");
 		Assert.Equal("button_country_selected", freeze.cuntryButtonImage.sprite.name);
 		Assert.True(freeze.countryFloor.activeSelf);

@@ -27,11 +27,6 @@ namespace UnityEngine
 			Array.Copy(data, offsetSamples * channels, buffer, 0, Math.Min(buffer.Length, data.Length - offsetSamples * channels));
 			return true;
 		}
-		public bool SetData(float[] buffer, int offsetSamples)
-		{
-			Array.Copy(buffer, 0, data, offsetSamples * channels, Math.Min(buffer.Length, data.Length - offsetSamples * channels));
-			return true;
-		}
 
 		/// <summary>Reads a 16-bit PCM WAV file.</summary>
 		internal static AudioClip FromWav(string name, byte[] bytes)
@@ -67,28 +62,42 @@ namespace UnityEngine
 		[NonSerialized] bool playing;
 		[NonSerialized] float startTime;
 		[NonSerialized] float pausedAt = -1f;
+		[NonSerialized] float oneShotEnd;
 
 		float Played { get { return (Time.time - startTime) * Math.Abs(pitch); } }
-		public bool isPlaying { get { return playing && clip != null && (loop || Played < clip.length); } }
+		bool ClipPlaying { get { return playing && clip != null && (loop || Played < clip.length); } }
+		/// <summary>Playing its clip, or a one-shot that has not ended.</summary>
+		public bool isPlaying { get { return ClipPlaying || Time.time < oneShotEnd; } }
 		/// <summary>Seconds into the clip.</summary>
-		public float time { get { return isPlaying ? (loop ? Played % clip.length : Played) : Math.Max(pausedAt, 0f); } }
+		public float time { get { return ClipPlaying ? (loop ? Played % clip.length : Played) : Math.Max(pausedAt, 0f); } }
 
+		/// <summary>Plays the clip, from where it was paused if it was.</summary>
 		public void Play()
 		{
-			if (clip == null) return;
+			if (clip == null || !Playable()) return;
+			float from = Math.Max(pausedAt, 0f);
 			playing = true;
-			startTime = Time.time;
+			startTime = Time.time - from / Math.Abs(pitch);
 			pausedAt = -1f;
-			Engine.Print("[sound] " + gameObject.name + " plays " + clip.name + (pitch != 1f ? " at pitch " + pitch.ToString("0.0") : ""));
+			Engine.Print("[sound] " + gameObject.name + " plays " + clip.name + (pitch != 1f ? " at pitch " + pitch.ToString("0.0") : "")
+				+ (from > 0f ? " from " + from.ToString("0.00") + " s" : ""));
 		}
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
-			if (oneShot != null) Engine.Print("[sound] " + gameObject.name + " plays " + oneShot.name + " once");
+			if (oneShot == null || !Playable()) return;
+			oneShotEnd = Math.Max(oneShotEnd, Time.time + oneShot.length / Math.Abs(pitch));
+			Engine.Print("[sound] " + gameObject.name + " plays " + oneShot.name + " once");
+		}
+		bool Playable()
+		{
+			if (enabled && gameObject.activeInHierarchy) return true;
+			Debug.LogWarning("Can not play a disabled audio source");
+			return false;
 		}
 		public void Pause()
 		{
-			if (!isPlaying) return;
+			if (!ClipPlaying) return;
 			pausedAt = time;
 			playing = false;
 			Engine.Print("[sound] " + gameObject.name + " paused");
@@ -97,6 +106,7 @@ namespace UnityEngine
 		{
 			if (isPlaying) Engine.Print("[sound] " + gameObject.name + " stopped");
 			playing = false;
+			oneShotEnd = 0f;
 			pausedAt = -1f;
 		}
 	}
@@ -334,14 +344,12 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value) { Set(name, value); }
 		public void SetBool(string name, bool value) { Set(name, value); }
-		public void SetFloat(string name, float value) { Set(name, value); }
 		public void SetTrigger(string name)
 		{
 			Engine.Print("[animator] " + gameObject.name + " " + name + " triggered");
 			Schedule(name);
 		}
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 		public IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
 
 		void Set(string name, object value)
