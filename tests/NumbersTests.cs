@@ -48,9 +48,17 @@ public class NumbersTests
 	{
 		Game game = Numbers("Free").Do("wait 3.5");
 		NumbersCountingFree free = game.Find<NumbersCountingFree>();
+		Assert.Equal(NumbersStoryManager.StoryStage.CountingFree, Story(game).Stage);
+		Assert.Equal(NumbersStoryManager.StageStatus.Processing, free.Status);
 		for (int i = 0; i < 50; i++) game.Do("click NumbersCountingFree.TouchButtonClick");
 		Assert.Equal("50", free.numberTextMesh.text);
 		Assert.Equal(50, Splats());
+		// Each splat plays its own clip from when it is made: the last is on its third frame, the first has ended.
+		game.Do("wait 0.1");
+		var frames = Engine.AllObjects().Where(g => g.transform.parent != null && g.transform.parent.name.EndsWith("(Clone)"))
+			.Select(g => g.GetComponent<MovieClipBehaviour>().movieClip.getCurrentFrame()).ToList();
+		Assert.Equal(3, frames.Min());
+		Assert.Equal(12, frames.Max());
 		Sprite kind = free.barImage.sprite;
 		Tap(game, "Free", 1);
 		game.Do("wait 0.1");

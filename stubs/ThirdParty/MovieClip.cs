@@ -1,5 +1,5 @@
-// Stand-in for the Flash-animation player for Unity (pumpkin.swf): a clip's frames 1..total advance
-// at its frame rate while it plays, and it loops or stops on its last frame as its data says.
+// Stand-in for the Flash-animation player for Unity (pumpkin.swf): a clip plays from when it is made,
+// its frames 1..total advance at its frame rate, and it loops or stops on its last frame as its data says.
 using UnityEngine;
 
 namespace pumpkin.swf
@@ -11,7 +11,7 @@ namespace pumpkin.swf
 		internal bool loop;
 		int currentFrame = 1;
 		float elapsed;
-		public bool isPlaying { get; private set; }
+		public bool isPlaying { get; private set; } = true;
 
 		public MovieClip(int totalFrames, float frameRate, bool loop)
 		{
@@ -27,6 +27,7 @@ namespace pumpkin.swf
 		public void play() { isPlaying = true; }
 		public void gotoAndStop(int frame) { currentFrame = Clamp(frame); elapsed = 0; isPlaying = false; }
 		public void gotoAndPlay(int frame) { currentFrame = Clamp(frame); elapsed = 0; isPlaying = true; }
+		internal MovieClip Copy() { return (MovieClip)MemberwiseClone(); }
 
 		internal void Advance(float seconds)
 		{
@@ -47,6 +48,12 @@ namespace pumpkin.swf
 public class MovieClipBehaviour : MonoBehaviour
 {
 	public pumpkin.swf.MovieClip movieClip = new pumpkin.swf.MovieClip(1, 30f, true);
+
+	/// <summary>Each copy made by Instantiate plays a clip of its own, not the original's.</summary>
+	void Awake()
+	{
+		movieClip = movieClip.Copy();
+	}
 
 	void Update()
 	{

@@ -296,20 +296,21 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
+			// Nothing in the copy wakes before all its fields are copied.
+			bool wasLoading = loading;
+			loading = true;
 			GameObject copy = CopyTree(source, map);
 			copy.name = source.name + "(Clone)";
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
+			loading = wasLoading;
 			Activate(copy);
 			return map[original];
 		}
 
 		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
 		{
-			bool wasLoading = loading;
-			loading = true;
 			GameObject copy = new GameObject(source.name, source.transform.GetType());
-			loading = wasLoading;
 			copy.tag = source.tag;
 			copy.activeFlag = source.activeFlag;
 			map[source] = copy;
