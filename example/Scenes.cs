@@ -24,6 +24,8 @@ public static partial class Scenes
 		{ "Pinata", Pinata },
 		{ "Dance", Dance },
 		{ "Trampoline", Trampoline },
+		// The title screen of the app that uses the library, which its splash opens: the app's part, left blank.
+		{ "title-screen", () => { } },
 	};
 
 	// ---- scene building, as the engine's scene loading does it ----

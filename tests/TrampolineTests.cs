@@ -121,7 +121,7 @@ public class TrampolineTests : IClassFixture<ContentServer>
 		Assert.Equal(ScreenFade.FadeDirection.In, splash.screenFade.fadeDirection);
 		Assert.False(game.Printed("title-screen"));
 		game.Do("wait 2");
-		Assert.True(game.Printed("[error] Scene 'title-screen' couldn't be loaded"));
+		Assert.True(game.Printed("[scene] title-screen"));
 	}
 
 	[Fact]
@@ -134,7 +134,7 @@ public class TrampolineTests : IClassFixture<ContentServer>
 		game.Do("wait 1.8");
 		Assert.False(game.Printed("title-screen"));
 		game.Do("wait 0.3");
-		Assert.True(game.Printed("[error] Scene 'title-screen' couldn't be loaded"));
+		Assert.True(game.Printed("[scene] title-screen"));
 	}
 
 	[Fact]
