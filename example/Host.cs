@@ -86,7 +86,8 @@ public static class Host
 		if (types.Length != 1) throw new ArgumentException(types.Length == 0 ? "no type " + typeName : typeName + " is ambiguous: give its namespace");
 		Component component = Active<Component>().Where(c => types[0].IsInstanceOfType(c)).Skip(n - 1).FirstOrDefault();
 		if (component == null) throw new ArgumentException("no active " + typeName);
-		MethodInfo method = types[0].GetMethods().First(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1));
+		MethodInfo method = types[0].GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1));
+		if (method == null) throw new ArgumentException(typeName + " has no method " + methodName + (arg == null ? " without" : " with one") + " argument");
 		object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 		method.Invoke(component, args);
 	}

@@ -15,7 +15,6 @@ public class NumbersManager : MonoBehaviour
 
     void Start()
     {
-        moffPlugin.MoffScanFinish += ScanFinish;
         moffPlugin.MoffConnectFinish += ConnectFinish;
         moffPlugin.MoffDisConnectFinish += DisConnectFinish;
         moffPlugin.MoffConnectTimeOut += ConnectTimeOut;
@@ -24,7 +23,6 @@ public class NumbersManager : MonoBehaviour
 
     void OnDisable()
     {
-        moffPlugin.MoffScanFinish -= ScanFinish;
         moffPlugin.MoffConnectFinish -= ConnectFinish;
         moffPlugin.MoffDisConnectFinish -= DisConnectFinish;
         moffPlugin.MoffConnectTimeOut -= ConnectTimeOut;
@@ -43,20 +41,6 @@ public class NumbersManager : MonoBehaviour
         if (!uuid.Equals(string.Empty))
         {
             moffPlugin.MoffConnectFunction(uuid, CommonManager.GetDominantHandforUUID(uuid));
-        }
-        else
-        {
-            notConnectDialogView.SetActive(true);
-        }
-    }
-
-    public void ScanFinish(string str)
-    {
-        progresView.SetActive(false);
-
-        if (!str.Equals(string.Empty) && !str.Equals("[]"))
-        {
-            MoffConnect();
         }
         else
         {

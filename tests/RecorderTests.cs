@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +53,10 @@ public class RecorderTests
 		RecorderManager manager = game.Find<RecorderManager>();
 		Assert.True(manager.playButton.activeSelf);
 		Assert.False(manager.noRecordImage.activeSelf);
+		AudioClip reloaded = (AudioClip)typeof(RecorderManager).GetField("recordAudioClip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+		float[] samples = new float[reloaded.samples];
+		reloaded.GetData(samples, 0);
+		Assert.Equal(saved, samples.Select(s => (short)Math.Round(s * 32768)));
 	}
 
 	[Fact]

@@ -107,11 +107,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public enum KeyCode { None, Space, Return, Escape, Backspace, LeftArrow, RightArrow, UpArrow, DownArrow }
@@ -139,7 +137,7 @@ namespace UnityEngine
 		/// <summary>One finger (and the mouse, as the engine mirrors the first touch) at a point in this frame.</summary>
 		public static void SetTouch(TouchPhase phase, Vector2 position, Vector2 delta)
 		{
-			touches = new[] { new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, tapCount = 1 } };
+			touches = new[] { new Touch { position = position, deltaPosition = delta, phase = phase } };
 			mousePosition = position;
 			mouseDown = phase == TouchPhase.Began;
 			mouseUp = phase == TouchPhase.Ended;
