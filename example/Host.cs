@@ -142,7 +142,7 @@ public static class Host
 					case Animator a: if (a.Parameters.Any()) parts.Add("animator " + string.Join(", ", a.Parameters.Select(p => p.Key + "=" + p.Value))); break;
 					case MovieClipBehaviour m: parts.Add("clip frame " + m.movieClip.getCurrentFrame() + "/" + m.movieClip.getTotalFrames() + (m.movieClip.isPlaying ? " playing" : "")); break;
 					case Camera cam: parts.Add("orthographicSize " + cam.orthographicSize); break;
-					case AudioSource s: if (s.isPlaying) parts.Add("playing " + s.clip.name); break;
+					case AudioSource s: if (s.isPlaying) parts.Add("playing " + (s.clip != null ? s.clip.name : "a one-shot")); break;
 					case VELVATIX.Trampoline.LocalizationData l:
 						if (l.hasFinishedPopulatingData) parts.Add(l.country + " " + l.state + " " + l.zipcode + " stations " + string.Join(", ", l.stations.Select(st => st.callLetters + " " + st.imageURL)));
 						break;
