@@ -195,6 +195,10 @@ public class CommonManager : MonoBehaviour
 		
 		List<PlayerData> playerDatumArray = FileController.Load("PlayerData");
 
+		// Nothing saved yet finds no player.
+		if (playerDatumArray == null) {
+			return null;
+		}
 		foreach(PlayerData tmp in playerDatumArray) {
 			// Returns the first match by name; names are not checked for uniqueness.
 			if (name.Equals(tmp.playerName)) {
@@ -211,6 +215,9 @@ public class CommonManager : MonoBehaviour
 		
 		List<PlayerData> playerDatumArray = FileController.Load("PlayerData");
 		
+		if (playerDatumArray == null) {
+			return false;
+		}
 		foreach(PlayerData tmp in playerDatumArray) {
 			if (uuid.Equals(tmp.UUID)) {
 				return true;
@@ -226,11 +233,14 @@ public class CommonManager : MonoBehaviour
 		
 		// Takes a comma-separated UUID list and returns the hands in the same order, for example
 		// "a,b" gives "R,L". UUIDs with no saved player are skipped, so the result can be shorter
-		// than the input.
+		// than the input, and empty when nothing is saved.
 		String[] uuidArray = uuids.Split(',');
 		String dominantHandStr = String.Empty;
 		
 		List<PlayerData> playerDatumArray = FileController.Load("PlayerData");
+		if (playerDatumArray == null) {
+			return dominantHandStr;
+		}
 
 
 		for (Int32 i = 0; i < uuidArray.Length; i++) {

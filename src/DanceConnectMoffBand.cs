@@ -86,10 +86,10 @@ public class DanceConnectMoffBand : DanceBaseStage
 	public void ReConnectButtonClick()
 	{
 		//再接続中状態
-		StoryManager.reConnectState = false;
+		StoryManager.reConnectState = true;
 		//非表示にする
 		StoryManager.danceManager.notConnectDialogView.SetActive (false);
-		// Clears the flag before reconnecting, so the dialog path does its own connect.
+		// With the flag set, a later ProcessStart leaves reconnecting to this dialog.
 		StoryManager.danceManager.MoffConnect();
 	}
 }

@@ -80,6 +80,7 @@ public class DanceFreeze : DanceBaseStage
 	IEnumerator reStartDance;
 	IEnumerator delayAudioSourcePlay;
 	IEnumerator randomLoopAnimation;
+	IEnumerator delayCheckStart;
 
 	private enum AnimationState
 	{
@@ -422,6 +423,16 @@ public class DanceFreeze : DanceBaseStage
 			StopCoroutine(reStartDance);		
 		}
 
+		// The previous style's shake-check delay and its clearing loop stop too, so neither runs
+		// alongside the new style's.
+		if (delayCheckStart != null) {
+			StopCoroutine(delayCheckStart);
+		}
+
+		if (resetShakeCheckState != null) {
+			StopCoroutine(resetShakeCheckState);
+		}
+
 		// Each style starts from clip index 0, its base loop.
 		randomLoopIndex = 0;
 		
@@ -488,9 +499,10 @@ public class DanceFreeze : DanceBaseStage
 
 		StartCoroutine (delayAudioSourcePlay);
 
-		// This coroutine is not stored, so StopCoroutines cannot stop it. It only sets
-		// delayCheckState after 3 s.
-		StartCoroutine (DelayCheckStart ());
+		// It sets delayCheckState after 3 s; the next style change stops it.
+		delayCheckStart = DelayCheckStart ();
+
+		StartCoroutine (delayCheckStart);
 	}
 
 	private void ResetAnimationView()
@@ -561,7 +573,7 @@ public class DanceFreeze : DanceBaseStage
 						moveAudioSource.Play();
 					}
 
-					moveVerticalAudioState = false;
+					moveVerticalAudioState = true;
 				}
 			}
 
@@ -588,7 +600,7 @@ public class DanceFreeze : DanceBaseStage
 						moveAudioSource.Play();
 					}
 					
-					moveVerticalAudioState = false;
+					moveVerticalAudioState = true;
 				}
 			}
 		}

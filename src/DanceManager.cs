@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class DanceManager : MonoBehaviour
 {
@@ -18,10 +19,10 @@ public class DanceManager : MonoBehaviour
 	public MoffPlugin.ArmHorizontalAttitudeType armHorizontalAttitudeType;
 
 	// Use this for initialization
-	void Start ()
+	void OnEnable ()
 	{
 		// All band events are handled here and copied into public fields, which the stage scripts
-		// read each frame.
+		// read each frame. OnDisable removes them, so they are added again on each enable.
 		moffPlugin.MoffScanFinish += ScanFinish;
 		moffPlugin.MoffConnectFinish += ConnectFinish;
 		moffPlugin.MoffDisConnectFinish += DisConnectFinish;
@@ -123,6 +124,7 @@ public class DanceManager : MonoBehaviour
 	{
 		Debug.Log ("Moff Band Connection Timeout ");
 		
+		connectingState = false;
 		progresView.SetActive (false);
 		
 		//Connectのダイアログを出す
@@ -171,9 +173,9 @@ public class DanceManager : MonoBehaviour
 	{
 		string[] str2 = str.Split(',');
 		
-		float x = float.Parse(str2[1]);
-		float y = float.Parse(str2[2]);
-		float z = float.Parse(str2[3]);
+		float x = float.Parse(str2[1], CultureInfo.InvariantCulture);
+		float y = float.Parse(str2[2], CultureInfo.InvariantCulture);
+		float z = float.Parse(str2[3], CultureInfo.InvariantCulture);
 		
 		// The acceleration magnitude comes from fields 1 to 3. For example, (1, 0.8, 0) gives
 		// sqrt(1.64) ≈ 1.28, which counts as a shake. (1, 0.5, 0.5) gives about 1.22, which does

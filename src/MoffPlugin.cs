@@ -2,6 +2,7 @@ using UnityEngine;
 using System;  
 using System.Collections;  
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Bridges the Android motion-band library and the game: Java calls are queued onto the Android UI
@@ -165,9 +166,9 @@ public class MoffPlugin : MonoBehaviour
     {
         Debug.Log("MoffConnect");
 
-        // Throws if no scan result or earlier connect has set moffUUIDs, since Equals is called on
-        // a null reference.
-        if (!moffUUIDs.Equals(string.Empty))
+        // With no scan result or earlier connect to name the bands, it reports "error" as connect
+        // does for an empty list.
+        if (moffUUIDs != null && !moffUUIDs.Equals(string.Empty))
         {
             // Set before the native call so that connect callbacks and the timeout coroutine both
             // see a connection in progress.
@@ -409,11 +410,13 @@ public class MoffPlugin : MonoBehaviour
     public IEnumerator ConnectedTimeOut()
     {
         // Fires only if some band is still pending after ten seconds; a late connect after that
-        // still raises MoffConnectFinish.
+        // still raises MoffConnectFinish. The pending list is cleared, so a band that never
+        // reported does not hold back the next connect.
         yield return new WaitForSeconds(10);
         if (moffConnectState == true)
         {
             Debug.Log("MoffConnectTimeOut");
+            moffUUIDList = new ArrayList();
             MoffConnectTimeOut();
         }
     }
@@ -503,12 +506,12 @@ public class MoffPlugin : MonoBehaviour
     {
 
         // Expects the band name and then x, y and z at indexes 0 to 3, the layout left after index
-        // 1 is removed. A shorter message or a non-numeric field throws, and parsing follows the
-        // current culture.
+        // 1 is removed. A shorter message or a non-numeric field throws; the band's numbers use a
+        // dot as the decimal point in every locale.
         string[] array = str.Split(',');
-        float x = float.Parse(array[1]);
-        float y = float.Parse(array[2]);
-        float z = float.Parse(array[3]);
+        float x = float.Parse(array[1], CultureInfo.InvariantCulture);
+        float y = float.Parse(array[2], CultureInfo.InvariantCulture);
+        float z = float.Parse(array[3], CultureInfo.InvariantCulture);
         float length = Mathf.Sqrt(x * x + y * y + z * z);
         // A shake is any sample whose acceleration vector has length 1.5 or more, so it repeats
         // for every sample while the arm keeps moving hard.

@@ -72,8 +72,8 @@ public class NumbersConnectMoffBand : NumbersBaseStage
 
     public void ReConnectButtonClick()
     {
-        // Clears the flag before connecting again, and hides the not-connected dialog.
-        StoryManager.reConnectState = false;
+        // Sets the flag, so a later ProcessStart leaves reconnecting to this dialog, and hides it.
+        StoryManager.reConnectState = true;
         StoryManager.numbersManager.notConnectDialogView.SetActive(false);
         StoryManager.numbersManager.MoffConnect();
     }

@@ -269,6 +269,8 @@ public class NumbersCountingFree : NumbersBaseStage
   private IEnumerator ShakeWait()
   {
   	yield return new WaitForSeconds(0.5f);
+  	// A shake raised during the wait belongs to the one already counted.
+  	StoryManager.numbersManager.shakeState = false;
   	shakeWaitState = false;
   }
 	

@@ -13,7 +13,7 @@ public class NumbersManager : MonoBehaviour
     // Raised by the band's magnitude event; the counting stages clear it once they have used it.
     public bool shakeState;
 
-    void Start()
+    void OnEnable()
     {
         moffPlugin.MoffConnectFinish += ConnectFinish;
         moffPlugin.MoffDisConnectFinish += DisConnectFinish;
@@ -58,6 +58,7 @@ public class NumbersManager : MonoBehaviour
 
     public void ConnectTimeOut()
     {
+        connectingState = false;
         progresView.SetActive(false);
 
         notConnectDialogView.SetActive(true);

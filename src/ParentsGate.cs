@@ -52,8 +52,8 @@ public class ParentsGate : MonoBehaviour {
 	public string url;
 	
 	/// <summary>
-	/// Static, so the chosen language lasts across scene loads, but Start always shows the "En
-	/// Español" label even when Spanish is active.
+	/// Static, so the chosen language lasts across scene loads; Start labels the button with the
+	/// other language.
 	/// </summary>
 	static bool useSpanish;
 
@@ -78,7 +78,7 @@ public class ParentsGate : MonoBehaviour {
 		centerToken.transform.position = centerToken.pulledPosition;
 		rightToken.transform.position = rightToken.pulledPosition;
 
-		languageText.text = "En Español";
+		languageText.text = useSpanish ? "In English" : "En Español";
 	}
 	
 	//===============================================================================

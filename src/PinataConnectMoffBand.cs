@@ -61,8 +61,8 @@ public class PinataConnectMoffBand : PinataBaseStage {
 
 
 	public void ReConnectButtonClick(){
-		// Clearing the flag lets a later ProcessStart start its own connect attempt.
-		StoryManager.reConnectState = false;
+		// Setting the flag leaves reconnecting to this dialog, so a later ProcessStart starts none.
+		StoryManager.reConnectState = true;
 		StoryManager.pinataManager.notConnectDialogView.SetActive (false);
 		StoryManager.pinataManager.MoffConnect ();
 	}

@@ -298,6 +298,11 @@ public class PinataFreeV2 : PinataBaseStage {
 
 		// Showing the description again makes the next entry wait for it before play starts.
 		descriptionView.SetActive (true);
+
+		// A break sequence still running would show a new pinata after the reset; the shake wait
+		// ends with it.
+		StopAllCoroutines ();
+		shakeWaitState = false;
 	}
 	
 	
@@ -342,6 +347,8 @@ public class PinataFreeV2 : PinataBaseStage {
 
 	private IEnumerator ShakeWait(){
 		yield return new WaitForSeconds (0.5f);
+		// A shake raised during the wait belongs to the swing already counted.
+		StoryManager.pinataManager.shakeState = false;
 		shakeWaitState = false;
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class PinataManager : MonoBehaviour {
 	public GoogleAnalyticsV3 ga;
@@ -95,6 +96,7 @@ public class PinataManager : MonoBehaviour {
 	}
 
 	public void ConnectTimeOut(){
+		connectingState = false;
 		progresView.SetActive (false);
 
 		notConnectDialogView.SetActive (true);
@@ -128,10 +130,10 @@ public class PinataManager : MonoBehaviour {
 		// Fields 1 to 4 are x, y, z and w; field 0 is skipped, and fewer than five fields make
 		// this throw.
 		string[] tmp = str.Split(',');
-		float x = float.Parse (tmp [1]);
-		float y = float.Parse (tmp [2]);
-		float z = float.Parse (tmp [3]);
-		float w = float.Parse (tmp [4]);
+		float x = float.Parse (tmp [1], CultureInfo.InvariantCulture);
+		float y = float.Parse (tmp [2], CultureInfo.InvariantCulture);
+		float z = float.Parse (tmp [3], CultureInfo.InvariantCulture);
+		float w = float.Parse (tmp [4], CultureInfo.InvariantCulture);
 		Quaternion quaternion = new Quaternion (x, y, z, w);
 		
 		euler = quatToEuler (quaternion);

@@ -394,6 +394,10 @@ public class PinataTimerV2 : PinataBaseStage
 		if (delayMethod != null) {
 			StopCoroutine(delayMethod);
 		}
+		// A break sequence still running would show a new piñata after the reset; the shake wait
+		// ends with it.
+		StopAllCoroutines();
+		shakeWaitState = false;
 	}
 
 	private void SettingStart()
@@ -467,6 +471,8 @@ public class PinataTimerV2 : PinataBaseStage
 	{
 		yield return new WaitForSeconds(0.5f);
 		
+		// A shake raised during the wait belongs to the swing already counted.
+		StoryManager.pinataManager.shakeState = false;
 		shakeWaitState = false;
 	}
 

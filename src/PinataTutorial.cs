@@ -158,7 +158,7 @@ public class PinataTutorial : PinataBaseStage
 
     protected override void Process()
     {
-        // Each call overwrites isDisableInput, so only pinata_right's state counts in the end.
+        // Only the clip that is showing sets isDisableInput, so input is blocked while it plays.
         ControlStateOfInput(pinata_break);
         ControlStateOfInput(pinata_left);
         ControlStateOfInput(pinata_right);
@@ -333,10 +333,6 @@ public class PinataTutorial : PinataBaseStage
                 {
                     isDisableInput = false;
                 }
-            }
-            else
-            {
-                isDisableInput = false;
             }
         }
     }

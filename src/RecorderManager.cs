@@ -155,6 +155,7 @@ public class RecorderManager : MonoBehaviour
 
 	public void ConnectTimeOut()
 	{
+		connectingState = false;
 		progresView.SetActive(false);
 		notConnectDialogView.SetActive(true);
 	}
@@ -262,10 +263,10 @@ public class RecorderManager : MonoBehaviour
 
 	private IEnumerator Record()
 	{
-		yield return new WaitForSeconds(0.0f);
-		// Not looping, 5 s at 44100 Hz, which matches RecodeAutoStop; Record waits one frame
-		// first.
+		// Not looping, 5 s at 44100 Hz, which matches RecodeAutoStop. It starts at once, so a
+		// release in the same frame stops this recording and saves its clip.
 		recordAudioClip = Microphone.Start(null, false, 5, 44100);
+		yield return new WaitForSeconds(0.0f);
 	}
 
 	private IEnumerator RecodeAutoStop()

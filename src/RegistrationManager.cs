@@ -31,7 +31,7 @@ public class RegistrationManager : MonoBehaviour {
     public bool shakeState;
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
         // Every handler added here is removed in OnDisable, so the two lists must stay in step.
         renvevexPlugin.MoffScanFinish += ScanFinish;
         renvevexPlugin.MoffConnectFinish += ConnectFinish;
@@ -93,12 +93,13 @@ public class RegistrationManager : MonoBehaviour {
 
         strs = v4s.Split(',');
         // スキャンしたバンドの数
-        scanCount = strs.Length;
+        scanCount = v4s.Equals(string.Empty) ? 0 : strs.Length;
 
         // An empty result or the literal "[]" counts as no band found, and the not-connected
         // dialog is shown instead of connecting.
         if (!v4s.Equals(string.Empty) && !v4s.Equals("[]")) {
             scanUUIDs = v4s;
+            connectingState = true;
             // Connects to the whole filtered list in one call.
             renvevexPlugin.MoffConnectFunction(scanUUIDs, string.Empty);
         } else {
@@ -124,6 +125,7 @@ public class RegistrationManager : MonoBehaviour {
     /// </summary>
     public void ConnectTimeOut() {
         // A timeout ends like an empty scan, with the dialog that BackButtonClick hides.
+        connectingState = false;
         progresView.SetActive(false);
         notConnectDialogView.SetActive(true);
     }

@@ -198,6 +198,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
 	}
 
 	public class Transform : Component, IEnumerable

@@ -75,11 +75,9 @@ namespace VELVATIX.Trampoline {
 		
 		//----------- In-App Purchase ------------------
 		public static void LogInAppPurchasePushed() {
-			// This sends the same action and label as LogMoreAppsPushed, so the two events cannot
-			// be told apart in reports.
 			instance.googleAnalytics.LogEvent (new EventHitBuilder()
 			                                   .SetEventCategory(thePropertyAppName)
-			                                   .SetEventAction("MoreApps")
+			                                   .SetEventAction("InAppPurchase")
 			                                   .SetEventLabel("Open"));
 		}
 		

@@ -101,7 +101,7 @@ namespace VELVATIX.Trampoline
 			rightToken.transform.position = rightToken.pulledPosition;
 
 			// The label names the other language, the one the toggle switches to.
-			languageText.text = "En Español";
+			languageText.text = useSpanish ? "In English" : "En Español";
 		}
 
 		private void Update()
