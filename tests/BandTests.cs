@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -58,14 +59,44 @@ public class BandTests
 	public void ABandOutOfRangeTimesOutAfterTenSeconds()
 	{
 		MoffPlugin plugin = Plugin(new List<string>());
-		bool timedOut = false, connected = false;
+		bool timedOut = false;
+		var connected = new List<string>();
 		plugin.MoffConnectTimeOut += () => timedOut = true;
-		plugin.MoffConnectFinish += s => connected = true;
+		plugin.MoffConnectFinish += s => connected.Add(s);
+		// With no band named yet, the connect reports an error.
+		plugin.MoffConnectFunction();
+		Assert.Equal(new[] { "error" }, connected);
 		plugin.MoffConnectFunction("band-A,band-Z", "right");
 		Engine.Run(9.9f);
 		Assert.False(timedOut);
 		Engine.Run(0.2f);
 		Assert.True(timedOut);
-		Assert.False(connected);
+		Assert.Equal(new[] { "error" }, connected);
+		// The band that never answered does not hold back the next connect.
+		plugin.MoffConnectFunction("band-A", "right");
+		Engine.Run(0.1f);
+		Assert.Equal(new[] { "error", "band-A" }, connected);
+	}
+
+	[Fact]
+	public void SensorNumbersReadTheSameInALocaleWithADecimalComma()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Game game = new Game(null, "band-A").Do("load Dance");
+			var shakes = new List<string>();
+			game.Find<MoffPlugin>().MoffShake += s => shakes.Add(s);
+			game.Find<MoffPlugin>().ShakeCallBack("b,1.4,0.5,0");
+			Assert.Empty(shakes);
+			game.Find<DanceManager>().Accel("b,1,0.5,0.5");
+			Assert.False(game.Find<DanceManager>().shakeStateFreeze);
+			PinataManager pinata = game.Do("load Pinata").Find<PinataManager>();
+			pinata.QuaternionUpdate("b,0,0,0.342,0.94");
+			// A 40 degree turn about z: a yaw of 0.70 rad.
+			Assert.InRange(pinata.euler.x, 0.69f, 0.71f);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 }

@@ -133,6 +133,22 @@ public class DanceTests
 		Assert.Equal(DanceStoryManager.StoryStage.Select, game.Find<DanceStoryManager>().Stage);
 		game.Do("click DanceSelect.FreezePlayButtonClick", "band power off band-A", "wait 0.1");
 		Assert.Equal(DanceStoryManager.StoryStage.ConnectMoffBand, game.Find<DanceStoryManager>().Stage);
-		Assert.True(game.Find<DanceManager>().notConnectDialogView.activeSelf);
+		DanceManager manager = game.Find<DanceManager>();
+		Assert.True(manager.notConnectDialogView.activeSelf);
+		game.Do("band power on band-A", "click DanceConnectMoffBand.ReConnectButtonClick", "wait 0.1");
+		Assert.Equal(DanceStoryManager.StoryStage.Select, game.Find<DanceStoryManager>().Stage);
+		// Once the dialog has reconnected, a later loss leaves connecting to the dialog again.
+		game.Do("band power off band-A", "wait 0.1");
+		Assert.True(manager.notConnectDialogView.activeSelf);
+		Assert.False(manager.progresView.activeSelf);
+	}
+
+	[Fact]
+	public void InFreezeDanceAnArmUpPlaysItsSoundOncePerGesture()
+	{
+		Game game = Dance("band-A").Do("click DanceSelect.FreezePlayButtonClick", "wait 7", "band pose Up Base", "band swing", "wait 1.2");
+		Assert.Single(game.Output, l => l.Contains("FreezeMove plays hiphop_clap"));
+		game.Do("band swing", "wait 0.1");
+		Assert.Single(game.Output, l => l.Contains("FreezeMove plays"));
 	}
 }

@@ -118,4 +118,13 @@ public class ProfileTests
 		game.Do("click SettingsManager.BackButtonClick", "wait 1");
 		Assert.Equal("Home", game.Scene);
 	}
+
+	[Fact]
+	public void BeforeAnyPlayerIsSavedTheLookupsFindNone()
+	{
+		Game.AtStart();
+		Assert.False(CommonManager.CheckPlayerDataforUUID("band-A"));
+		Assert.Null(CommonManager.GetPlayerDataforName("Ann"));
+		Assert.Equal("", CommonManager.GetDominantHandforUUID("band-A"));
+	}
 }
