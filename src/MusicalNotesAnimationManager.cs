@@ -37,10 +37,10 @@ public class MusicalNotesAnimationManager : MonoBehaviour
     {
 
         //ランダムで音符の生成位置を決定する
-        int xRange = Random.Range(-400, 401);
+        int x = Random.Range(-400, 401);
         // The y range is not symmetric: -135 to 145 inclusive, because the upper bound of the
         // integer Range is excluded.
-        int yRange = Random.Range(-135, 146);
+        int y = Random.Range(-135, 146);
 
         //生成する音符をランダムに決定する 
         GameObject musicalNoteObject = Instantiate(musicalNotesAnimations[Random.Range(0, musicalNotesAnimations.Length)]);
@@ -55,7 +55,7 @@ public class MusicalNotesAnimationManager : MonoBehaviour
         musicalNoteObject.transform.localEulerAngles = SettingRandomRotation();
 
         //生成した音符の座標をランダムに指定する
-        musicalNoteObject.transform.localPosition = new Vector3(xRange, yRange, 0f);
+        musicalNoteObject.transform.localPosition = new Vector3(x, y, 0f);
 
         arrayList.Add(musicalNoteObject);
 
@@ -81,8 +81,8 @@ public class MusicalNotesAnimationManager : MonoBehaviour
     private Vector3 SettingRandomScale()
     {
 
-        Vector3 vect;
-        vect = new Vector3();
+        Vector3 scale;
+        scale = new Vector3();
 
         // The integer Range gives 1 to 3 only, so the 150 default case is never reached.
         int scaleType = Random.Range(1, 4);
@@ -90,16 +90,16 @@ public class MusicalNotesAnimationManager : MonoBehaviour
         switch (scaleType)
         {
             case 1:
-                vect = new Vector3(30f, 30f, 30f);
+                scale = new Vector3(30f, 30f, 30f);
                 break;
             case 2:
-                vect = new Vector3(60f, 60f, 60f);
+                scale = new Vector3(60f, 60f, 60f);
                 break;
             case 3:
-                vect = new Vector3(90f, 90f, 90f);
+                scale = new Vector3(90f, 90f, 90f);
                 break;
             default:
-                vect = new Vector3(150f, 150f, 150f);
+                scale = new Vector3(150f, 150f, 150f);
                 break;
         }
 
@@ -114,16 +114,16 @@ public class MusicalNotesAnimationManager : MonoBehaviour
         //画面を振動させる
         viewAnimator.SetTrigger("shakeTrigger");
 
-        return vect;
+        return scale;
     }
 
     //音符の角度をランダムに指定する
     private Vector3 SettingRandomRotation()
     {
 
-        int rotateRange = Random.Range(0, 361);
+        int angle = Random.Range(0, 361);
 
-        return new Vector3(0f, 0f, rotateRange);
+        return new Vector3(0f, 0f, angle);
     }
 
 

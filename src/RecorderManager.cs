@@ -301,12 +301,12 @@ public class RecorderManager : MonoBehaviour
     {
 		// Loads a clip saved in an earlier session; when the file is missing, the error is set and
 		// the screen stays in the no-recording state.
-		WWW wtf = new WWW ("file:///" + Application.persistentDataPath + "/RecodeAudio.wav");
-        yield return wtf;
+		WWW recordAudioWWW = new WWW ("file:///" + Application.persistentDataPath + "/RecodeAudio.wav");
+        yield return recordAudioWWW;
 
-        if (string.IsNullOrEmpty(wtf.error))
+        if (string.IsNullOrEmpty(recordAudioWWW.error))
         {
-            recordAudioClip = wtf.audioClip;
+            recordAudioClip = recordAudioWWW.audioClip;
 			microphoneEndState = true;
 
             noRecordImage.SetActive(false);

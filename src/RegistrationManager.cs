@@ -73,32 +73,32 @@ public class RegistrationManager : MonoBehaviour {
         // str is a comma-separated UUID list. With a saved file, only UUIDs for which
         // CheckPlayerDataforUUID returns false are kept. For example, "a,b,c" with b matching
         // becomes "a,c".
-        string v4s = string.Empty;
+        string newUUIDs = string.Empty;
         string[] strs = str.Split(',');
         var list = FileController.Load("PlayerData");
         if (list != null) {
             for (var i = 0; i < strs.Length; i++) {
                 if (!CommonManager.CheckPlayerDataforUUID(strs[i])) {
-                    if (v4s.Equals(string.Empty)) {
-                        v4s = strs[i];
+                    if (newUUIDs.Equals(string.Empty)) {
+                        newUUIDs = strs[i];
                     } else {
-                        v4s = v4s + "," + strs[i];
+                        newUUIDs = newUUIDs + "," + strs[i];
                     }
                 }
             }
         } else {
             // With no saved file, every scanned UUID is kept.
-            v4s = str;
+            newUUIDs = str;
         }
 
-        strs = v4s.Split(',');
+        strs = newUUIDs.Split(',');
         // スキャンしたバンドの数
-        scanCount = v4s.Equals(string.Empty) ? 0 : strs.Length;
+        scanCount = newUUIDs.Equals(string.Empty) ? 0 : strs.Length;
 
         // An empty result or the literal "[]" counts as no band found, and the not-connected
         // dialog is shown instead of connecting.
-        if (!v4s.Equals(string.Empty) && !v4s.Equals("[]")) {
-            scanUUIDs = v4s;
+        if (!newUUIDs.Equals(string.Empty) && !newUUIDs.Equals("[]")) {
+            scanUUIDs = newUUIDs;
             connectingState = true;
             // Connects to the whole filtered list in one call.
             renvevexPlugin.MoffConnectFunction(scanUUIDs, string.Empty);
