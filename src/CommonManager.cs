@@ -292,8 +292,7 @@ public class CommonManager : MonoBehaviour
 	public static string GetAppVer() {
 		// Single.ToString follows the current culture, so VER_NUMBER can come out as "1,1" in some
 		// locales.
-		String verStr = String.Format("{0}-{1}-{2}-{3}-{4}", VER_TYPE, VER_NUMBER, VER_DATE_YEAR, VER_DATE_MONTH, VER_DATE_DAY);
-		return verStr;
+		return String.Format("{0}-{1}-{2}-{3}-{4}", VER_TYPE, VER_NUMBER, VER_DATE_YEAR, VER_DATE_MONTH, VER_DATE_DAY);
 	}
 
 	//==================================================================================================
@@ -342,8 +341,7 @@ public class CommonManager : MonoBehaviour
 		
 		// The min and max across all four corners give an axis-aligned box, even if the rect is
 		// rotated.
-		Rect result = new Rect(xMin, yMin, xMax-xMin, yMax-yMin);
-		return result;
+		return new Rect(xMin, yMin, xMax-xMin, yMax-yMin);
 	}
 	
 	//==================================================================================================

@@ -44,8 +44,7 @@ public class FileController : MonoBehaviour
 		string base64str = PlayerPrefs.GetString(prefKey);
 		MemoryStream memStr = new MemoryStream(System.Convert.FromBase64String(base64str));
 		// Corrupt Base64 or data rejected by the binder throws here; it is not caught.
-		List<PlayerData> t = (List<PlayerData>)bf.Deserialize(memStr);
-		return t;
+		return (List<PlayerData>)bf.Deserialize(memStr);
 	}    
 
 	// Restricts deserialization to the player data types and plain value/collection types.

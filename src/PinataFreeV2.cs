@@ -357,7 +357,6 @@ public class PinataFreeV2 : PinataBaseStage {
 	}
 	
 	private void SettingAnimationRandamIndex(){
-		int r = Random.Range (0, 1);
-		animationRandamIndex = r;
+		animationRandamIndex = Random.Range (0, 1);
 	}
 }

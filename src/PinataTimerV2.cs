@@ -483,7 +483,6 @@ public class PinataTimerV2 : PinataBaseStage
 	private void SettingAnimationRandamIndex()
 	{
 		// The int overload of Random.Range excludes the maximum, so this always gives 0.
-		int index = Random.Range(0, 1);
-		animationRandamIndex = index;
+		animationRandamIndex = Random.Range(0, 1);
 	}
 }

@@ -16,10 +16,6 @@ namespace VELVATIX.Trampoline
 
 		private bool moreAppsDataIsBroken;
 
-		public JSONToData()
-		{
-		}
-
 		public void CreateLocalizationDataFromJSONString(string theJSONString)
 		{
 			// The list is recreated first so a repeated call never keeps stations from an earlier
@@ -27,9 +23,9 @@ namespace VELVATIX.Trampoline
 			localizationData.stations = new List<LocalizationData.StationInfo>();
 
 			JSONNode aJSONNode = JSON.Parse(theJSONString);
-			localizationData.country = (string)aJSONNode["country"];
-			localizationData.state = (string)aJSONNode["state"];
-			localizationData.zipcode = (string)aJSONNode["zipcode"];
+			localizationData.country = aJSONNode["country"];
+			localizationData.state = aJSONNode["state"];
+			localizationData.zipcode = aJSONNode["zipcode"];
 
 			Debug.Log(aJSONNode["stations"]);
 			IEnumerable<JSONNode> stationNodeEnumerator = aJSONNode["stations"].Children;
